@@ -1,0 +1,36 @@
+using Android.Content;
+using Android.Graphics.Drawables;
+using Android.Widget;
+using Elnonex.Core.Mobile.Controls;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace Elnonex.Core.Mobile.Droid.Renderers
+{
+	public class CButtonRenderer : ButtonRenderer
+	{
+		protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.Button> e)
+		{
+			base.OnElementChanged(e);
+
+			// This is a direct cast, so an element that is not a CButton throws here.
+			var button = (CButton)e.NewElement;
+			GradientDrawable gd = new GradientDrawable();
+
+			if (Control != null)
+			{
+				var radius = button.CornerRadius;
+				gd.SetCornerRadius(radius);
+				gd.SetStroke(button.BorderRadius, button.BorderColor.ToAndroid());
+
+				if (button != null)
+				{
+					// The font file is loaded from app assets and picked by the theme from the
+					// button's FontAttributes.
+					if (Control != null)
+						((TextView)Control).Typeface = Android.Graphics.Typeface.CreateFromAsset(global::Xamarin.Forms.Forms.Context.Assets, CoreInfo.Theme.GetAppFont(button.FontAttributes));
+				}
+			}
+		}
+	}
+}

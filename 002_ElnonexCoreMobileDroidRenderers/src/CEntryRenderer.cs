@@ -1,0 +1,27 @@
+using Android.Content;
+using Android.Graphics.Drawables;
+using Android.Widget;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Elnonex.Core.Mobile.Droid.Renderers;
+
+namespace Elnonex.Core.Mobile.Droid.Renderers
+{
+	public class CEntryRenderer : EntryRenderer
+	{
+		protected override void OnElementChanged(ElementChangedEventArgs<Entry> e)
+		{
+			base.OnElementChanged(e);
+
+			// Any Entry is accepted, since only FontAttributes is read.
+			var renderer = (Entry)e.NewElement;
+
+			if (renderer != null)
+			{
+				// The font file is loaded from app assets and picked by FontAttributes.
+				if (Control != null)
+					((TextView)Control).Typeface = Android.Graphics.Typeface.CreateFromAsset(global::Xamarin.Forms.Forms.Context.Assets, CoreInfo.Theme.GetAppFont(renderer.FontAttributes));
+			}
+		}
+	}
+}

@@ -1,0 +1,23 @@
+using Android.Content;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Android.Widget;
+using Android.Graphics.Drawables;
+
+namespace Elnonex.Core.Mobile.Droid.Renderers
+{
+	public class CListViewRenderer : ListViewRenderer
+	{
+		protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.ListView> e)
+		{
+			base.OnElementChanged(e);
+
+			if (Control == null) return;
+
+			var listView = Control as Android.Widget.ListView;
+
+			// A divider height of 0 removes the lines between rows.
+			listView.DividerHeight = 0;
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Runtime.CompilerServices;
+using Xamarin.Forms;
+using Android.Widget;
+using ListView = Xamarin.Forms.ListView;
+using Url = Android.Net.Uri;
+
+namespace Elnonex.Vallelor.Energetics.Droid.Renderers
+{
+    [Flags]
+    internal enum MeasureSpecificationType
+    {
+        Unspecified = 0,
+        Exactly = unchecked((int)0x80000000),
+        AtMost = 1,
+        /// <summary>
+        /// Mask is the union of the Exactly and AtMost bits.
+        /// </summary>
+        Mask = unchecked((int)0x80000001)
+    }
+}
