@@ -5,6 +5,8 @@ using Elnonex.Core.Mobile.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Elnonex.Core.Mobile.Controls.CButton), typeof(Elnonex.Core.Mobile.Droid.Renderers.CButtonRenderer))]
+
 namespace Elnonex.Core.Mobile.Droid.Renderers
 {
 	public class CButtonRenderer : ButtonRenderer

@@ -6,6 +6,8 @@ using Android.Graphics.Drawables;
 using Elnonex.Core.Mobile.Controls;
 using Android.Graphics;
 
+[assembly: ExportRenderer(typeof(Elnonex.Core.Mobile.Controls.CDatePicker), typeof(Elnonex.Core.Mobile.Droid.Renderers.CDatePickerRenderer))]
+
 namespace Elnonex.Core.Mobile.Droid.Renderers
 {
 	public class CDatePickerRenderer : DatePickerRenderer

@@ -6,6 +6,8 @@ using Elnonex.Core.Mobile.Controls;
 using Elnonex.Core.Mobile.Droid.Renderers;
 using Android.Widget;
 
+[assembly: ExportRenderer(typeof(Elnonex.Core.Mobile.Controls.CEditor), typeof(Elnonex.Core.Mobile.Droid.Renderers.CEditorCustomRenderer))]
+
 namespace Elnonex.Core.Mobile.Droid.Renderers
 {
 	public class CEditorCustomRenderer : EditorRenderer

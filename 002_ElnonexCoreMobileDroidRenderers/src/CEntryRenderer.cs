@@ -5,6 +5,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Elnonex.Core.Mobile.Droid.Renderers;
 
+[assembly: ExportRenderer(typeof(Xamarin.Forms.Entry), typeof(Elnonex.Core.Mobile.Droid.Renderers.CEntryRenderer))]
+
 namespace Elnonex.Core.Mobile.Droid.Renderers
 {
 	public class CEntryRenderer : EntryRenderer

@@ -7,6 +7,8 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Elnonex.Core.Mobile.Views.CLabel), typeof(Elnonex.Core.Mobile.Droid.Renderers.CLabelRenderer))]
+
 namespace Elnonex.Core.Mobile.Droid.Renderers
 {
 	/// <summary>

@@ -4,6 +4,8 @@ using Xamarin.Forms.Platform.Android;
 using Android.Widget;
 using Android.Graphics.Drawables;
 
+[assembly: ExportRenderer(typeof(Xamarin.Forms.ListView), typeof(Elnonex.Core.Mobile.Droid.Renderers.CListViewRenderer))]
+
 namespace Elnonex.Core.Mobile.Droid.Renderers
 {
 	public class CListViewRenderer : ListViewRenderer

@@ -6,6 +6,8 @@ using Android.Widget;
 using Android.Views;
 using Android.Graphics;
 
+[assembly: ExportRenderer(typeof(Elnonex.Core.Mobile.Controls.CPicker), typeof(Elnonex.Core.Mobile.Droid.Renderers.CPickerCustomRenderer))]
+
 namespace Elnonex.Core.Mobile.Droid.Renderers
 {
 	public class CPickerCustomRenderer : PickerRenderer

@@ -9,6 +9,8 @@ using Xamarin.Forms.Platform.Android;
 using System.ComponentModel;
 using ARectF = Android.Graphics.RectF;
 
+[assembly: ExportRenderer(typeof(Elnonex.Core.Mobile.Views.CRoundedBox), typeof(Elnonex.Core.Mobile.Droid.Renderers.CRoundedBoxRenderer))]
+
 namespace Elnonex.Core.Mobile.Droid.Renderers
 {
 	public class CRoundedBoxRenderer : BoxRenderer
@@ -34,7 +36,7 @@ namespace Elnonex.Core.Mobile.Droid.Renderers
 		public override void Draw(Canvas canvas)
 		{
 			var element = Element as CRoundedBox;
-			var rect = new Rect();
+			var rect = new Android.Graphics.Rect();
 			var paint = new Paint { Color = element.BackgroundColor.ToAndroid(), AntiAlias = true };
 
 			GetDrawingRect(rect);

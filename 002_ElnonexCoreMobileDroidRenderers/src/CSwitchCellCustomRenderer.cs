@@ -5,6 +5,8 @@ using Xamarin.Forms;
 using Android.Content;
 using Elnonex.Core.Mobile.Droid.Renderers;
 
+[assembly: ExportCell(typeof(Xamarin.Forms.SwitchCell), typeof(Elnonex.Core.Mobile.Droid.Renderers.CSwitchCellCustomRenderer))]
+
 namespace Elnonex.Core.Mobile.Droid.Renderers
 {
 	public class CSwitchCellCustomRenderer : SwitchCellRenderer

@@ -8,6 +8,8 @@ using Elnonex.Core.Mobile.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportCell(typeof(Xamarin.Forms.TextCell), typeof(Elnonex.Core.Mobile.Droid.Renderers.CTableHeaderViewRenderer))]
+
 namespace Elnonex.Core.Mobile.Droid.Renderers
 {
 	// https://forums.xamarin.com/discussion/50477/how-to-create-a-table-section-header-with-texcell-formattedstring

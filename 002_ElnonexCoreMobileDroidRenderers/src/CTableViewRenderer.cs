@@ -6,6 +6,8 @@ using Android.Views;
 using Xamarin.Forms;
 using Android.Graphics;
 
+[assembly: ExportRenderer(typeof(Xamarin.Forms.TableView), typeof(Elnonex.Core.Mobile.Droid.Renderers.CTableViewRenderer))]
+
 namespace Elnonex.Core.Mobile.Droid.Renderers
 {
 	// http://stackoverflow.com/questions/31848176/fix-empty-first-row-of-listview-xamarin-forms

@@ -8,6 +8,8 @@ using Android.Graphics.Drawables;
 using Elnonex.Core.Mobile.Controls;
 using Android.Graphics;
 
+[assembly: ExportRenderer(typeof(Elnonex.Core.Mobile.Controls.CTimePicker), typeof(Elnonex.Core.Mobile.Droid.Renderers.CTimePickerRenderer))]
+
 namespace Elnonex.Core.Mobile.Droid.Renderers
 {
 	public class CTimePickerRenderer: TimePickerRenderer 

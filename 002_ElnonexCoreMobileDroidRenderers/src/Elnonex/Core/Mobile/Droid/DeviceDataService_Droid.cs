@@ -6,6 +6,8 @@ using System.IO;
 using Android.App;
 using Android.OS;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Elnonex.Core.Mobile.Droid.DeviceDataService_Droid))]
+
 namespace Elnonex.Core.Mobile.Droid
 {
 	public class DeviceDataService_Droid : IDeviceDataService

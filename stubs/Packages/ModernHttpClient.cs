@@ -1,0 +1,7 @@
+// Stand-in for the ModernHttpClient package: the platform's own HTTP handler.
+namespace ModernHttpClient
+{
+    public class NativeMessageHandler : System.Net.Http.HttpClientHandler
+    {
+    }
+}
