@@ -7,7 +7,6 @@ using Elnonex.Core.Mobile;
 using Elnonex.Vallelor.Energetics.Interfaces;
 using Xamarin;
 using Elnonex.Vallelor.Energetics.Models;
-using FFImageLoading.Helpers;
 
 namespace Elnonex.Vallelor.Energetics {
     public class App : Application {

@@ -26,6 +26,7 @@ namespace Elnonex.Vallelor.Energetics {
         public static bool BuildingDb { get { return false; } }
 
         public static string DATABASE_NAME = "energeticsdb_20170314.db";
+        public static string EXERCISES_URL = "https://fitness-api.example/exercises-all";
         public static string OLD_DATABASE_NAME = "energeticsdb.db";
 
         public static string OLD_DATABASE_NAME_2 = "energeticsdb_20170117.db"; 

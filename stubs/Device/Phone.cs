@@ -173,7 +173,7 @@ namespace Stubs.Device
             foreach (var line in lines) screen.AppendLine(line);
             if (UserDialogs.LoadingTitle != null) screen.AppendLine("(loading) " + UserDialogs.LoadingTitle);
             foreach (var alert in Activity.Platform.Alerts)
-                screen.AppendLine(string.Format("(alert) {0} {1} [ok: {2}] [cancel: {3}]", alert.Title, alert.Message, alert.Accept, alert.Cancel).Replace("\n", " "));
+                screen.AppendLine(string.Format("(alert) {0} {1}{2}{3}", alert.Title, alert.Message, alert.Accept == null ? "" : " [ok: " + alert.Accept + "]", " [cancel: " + alert.Cancel + "]").Replace("\n", " "));
             return screen.ToString();
         }
 

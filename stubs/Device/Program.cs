@@ -10,7 +10,7 @@ namespace Stubs.Device
         {
             var dataIndex = Array.IndexOf(args, "--data");
             var data = dataIndex >= 0 && dataIndex + 1 < args.Length ? args[dataIndex + 1] : Path.Combine(AppContext.BaseDirectory, "device-data");
-            var activity = Phone.FindMainLauncher(typeof(Program).Assembly);
+            var activity = Phone.FindMainLauncher(System.Reflection.Assembly.Load("Elnonex.Vallelor.Energetics.Droid"));
             return Run(new Phone(Path.GetFullPath(data), activity));
         }
 

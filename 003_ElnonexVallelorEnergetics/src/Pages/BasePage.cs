@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Elnonex.Vallelor.Energetics.ViewModels;
 using System.Runtime.CompilerServices;
 using Elnonex.Core.Mobile;
-using Elnonex.Core.Mobile.Extensions;
 
 namespace Elnonex.Vallelor.Energetics.Pages
 {
@@ -106,7 +105,7 @@ namespace Elnonex.Vallelor.Energetics.Pages
             // or GetFooterView.
             NavigationPage.SetBackButtonTitle(this, "");
             NavigationPage.SetHasNavigationBar(this, false);
-            SetBinding(TitleProperty, "Title");
+            this.SetBinding(TitleProperty, "Title");
         }
 
         /// <summary>
@@ -136,7 +135,7 @@ namespace Elnonex.Vallelor.Energetics.Pages
         #endregion
 
         #region NavigationMethods
-        internal async Task NavigateTo(BasePage page, bool modal = false)
+        internal async Task NavigateTo(BasePage page, bool modal = false, bool withAnimation = true)
         {
             if (modal)
             {
@@ -163,7 +162,7 @@ namespace Elnonex.Vallelor.Energetics.Pages
             }
             else
             {
-                await Navigation.PushAsync(page);
+                await Navigation.PushAsync(page, withAnimation);
             }
         }
 
@@ -180,7 +179,7 @@ namespace Elnonex.Vallelor.Energetics.Pages
         {
             GC.Collect();
             base.OnAppearing();
-            SetBinding(TitleProperty, "Title");
+            this.SetBinding(TitleProperty, "Title");
         }
 
         protected override void OnDisappearing()

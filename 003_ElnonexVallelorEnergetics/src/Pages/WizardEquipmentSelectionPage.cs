@@ -5,8 +5,6 @@ using Xamarin.Forms;
 using Elnonex.Vallelor.Energetics.ViewModels;
 using Acr.UserDialogs;
 using Elnonex.Vallelor.Energetics.ViewModels.Models;
-using Elnonex.Vallelor.Energetics.ViewModels.Enums;
-using Elnonex.Core.Base.Bindings;
 
 namespace Elnonex.Vallelor.Energetics.Pages
 {
@@ -69,7 +67,7 @@ namespace Elnonex.Vallelor.Energetics.Pages
 
             // ViewModel is read here, so the binding context set in Init must already exist when
             // InitVisual runs.
-            Content = GetFooterView(_layout, ViewModel.SectionImageUrl, includeFooter: true, shareSelectButton: true, includeBackButton: true);
+            Content = GetFooterView(_layout, ViewModel.SectionImageUrl, true, true, true);
         }
 
         protected override void InitBindings()

@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Elnonex.Core.Mobile.Helpers;
-using Elnonex.Core.Mobile.Model;
 using Elnonex.Vallelor.Energetics.DataModels;
 using Elnonex.Vallelor.Energetics.Views;
 using Elnonex.Vallelor.Energetics.ViewModels;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using Elnonex.Core.Mobile.CoreInfo;
+using static Elnonex.Core.Mobile.CoreInfo;
 
 namespace Elnonex.Vallelor.Energetics.Pages
 {
@@ -65,7 +64,7 @@ namespace Elnonex.Vallelor.Energetics.Pages
             }
             .Create(_titleLabel, _carouselView, _timeDisplayLabel, _startButton);
 
-            Content = GetNavView(workoutTimeLayout);
+            Content = GetNavView(workoutTimeLayout, true, false, false, false, true);
 
             // Highlights the first card to match the carousel's starting selection, before any
             // SelectedIndexChanged fires.

@@ -1,4 +1,4 @@
-using Elnonex.Core.Mobile.CoreInfo;
+using static Elnonex.Core.Mobile.CoreInfo;
 using Elnonex.Vallelor.Energetics.DataModels;
 using Elnonex.Vallelor.Energetics.Interfaces;
 using SQLite;

@@ -296,7 +296,7 @@ namespace Elnonex.Vallelor.Energetics.Services
         {
             var workoutList = new List<SqlWorkout>();
 
-            var path = "https://fitness-api.example/exercises-all";
+            var path = AppInfo.EXERCISES_URL;
 
             // GetRemoteJson returns null on any network or HTTP failure, so this await never
             // throws for those cases; the null check below then exits without touching the table.

@@ -1,4 +1,3 @@
-using Elnonex.Vallelor.Energetics.Common;
 using Xamarin.Forms;
 
 namespace Elnonex.Vallelor.Energetics.Views

@@ -1,8 +1,6 @@
 using System;
 using FFImageLoading.Forms;
 using Elnonex.Core.Mobile;
-using Elnonex.Core.Mobile.Services.Features.UiServices.Models;
-using Elnonex.Core.Mobile.Services.Features.UiServices.Views;
 using Xamarin.Forms;
 
 

@@ -1,4 +1,3 @@
-using Octane.Xam.VideoPlayer.Views;
 using Elnonex.Core.Mobile.Views;
 using Elnonex.Vallelor.Energetics.Models;
 using Elnonex.Vallelor.Energetics.ViewModels.Models;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Elnonex.Core.Mobile.Services.Features.UiServices.Views;
 using Elnonex.Vallelor.Energetics.ViewModels.Models;
 using Xamarin.Forms;
 

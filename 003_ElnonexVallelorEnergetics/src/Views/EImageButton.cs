@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using Elnonex.Vallelor.Energetics.Common;
 using Xamarin.Forms;
 
 namespace Elnonex.Vallelor.Energetics.Views
@@ -31,7 +30,7 @@ namespace Elnonex.Vallelor.Energetics.Views
 			}
 		}
 
-		public EImageButton(string classId)
+		public EImageButton(string classId = null)
 		{
 			ClassId = classId;
 

@@ -1,5 +1,4 @@
 using FFImageLoading.Forms;
-using Elnonex.Core.Mobile.Services.Features.UiServices.Views;
 using Elnonex.Vallelor.Energetics.ViewModels.Models;
 using Xamarin.Forms;
 

@@ -1,10 +1,6 @@
 using System;
 using Elnonex.Core.Mobile;
 using Elnonex.Core.Mobile.Controls;
-using Elnonex.Core.Mobile.Layouts;
-using Elnonex.Core.Mobile.ViewPresenting.Views;
-using Elnonex.Core.Mobile.ViewPresenting.Views.Interfaces;
-using Elnonex.Vallelor.Energetics.Views.Classes;
 using Xamarin.Forms;
 
 namespace Elnonex.Vallelor.Energetics.Views

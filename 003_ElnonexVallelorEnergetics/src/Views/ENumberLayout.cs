@@ -1,4 +1,3 @@
-using Elnonex.Core.Mobile.Services.Features.UiServices.Views;
 using Xamarin.Forms;
 
 namespace Elnonex.Vallelor.Energetics.Views

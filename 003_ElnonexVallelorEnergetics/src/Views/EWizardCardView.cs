@@ -3,7 +3,7 @@ using System;
 using Xamarin.Forms;
 using FFImageLoading.Forms;
 
-using Elnonex.Core.Mobile.CoreInfo;
+using static Elnonex.Core.Mobile.CoreInfo;
 using Elnonex.Vallelor.Energetics.ViewModels.Models;
 
 namespace Elnonex.Vallelor.Energetics.Views

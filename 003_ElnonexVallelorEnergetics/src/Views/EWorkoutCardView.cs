@@ -4,7 +4,7 @@ using Xamarin.Forms;
 
 using FFImageLoading.Forms;
 
-using Elnonex.Core.Mobile.CoreInfo;
+using static Elnonex.Core.Mobile.CoreInfo;
 
 using Elnonex.Vallelor.Energetics.ViewModels.Models;
 

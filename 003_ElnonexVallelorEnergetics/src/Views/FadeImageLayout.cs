@@ -1,6 +1,5 @@
 using System.Linq;
 using Xamarin.Forms;
-using Elnonex.Vallelor.Energetics.Extensions;
 
 namespace Elnonex.Vallelor.Energetics.Views {
 	/// <summary>

@@ -6,11 +6,12 @@ using Android.Util;
 using Android.Views;
 using Plugin.Connectivity;
 using Plugin.Connectivity.Abstractions;
-using Elnonex.Core.Interfaces;
 using Elnonex.Vallelor.Energetics.Interfaces;
 using Xamarin.Forms;
 using Application = Android.App.Application;
 using Size = Xamarin.Forms.Size;
+
+[assembly: Dependency(typeof(Elnonex.Vallelor.Energetics.Droid.Platform.DeviceDataService_Droid))]
 
 namespace Elnonex.Vallelor.Energetics.Droid.Platform
 {

@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Android.Widget;
 using ListView = Xamarin.Forms.ListView;
-using Url = Android.Net.Uri;
 
 namespace Elnonex.Vallelor.Energetics.Droid.Renderers
 {

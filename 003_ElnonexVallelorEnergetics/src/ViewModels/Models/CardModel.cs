@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows.Input;
-using Elnonex.Vallelor.Energetics.ViewModels.Commands;
 using Xamarin.Forms;
 using ICommand = System.Windows.Input.ICommand;
 
@@ -225,7 +224,7 @@ namespace Elnonex.Vallelor.Energetics.ViewModels.Models
         #pragma warning restore 1591
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public virtual void OnPropertyChanged(string propertyName)
+        public virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             // Copy the delegate first so a handler that unsubscribes between the null check and
             // the call cannot cause a null reference.

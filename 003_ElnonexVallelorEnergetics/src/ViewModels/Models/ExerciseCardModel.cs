@@ -1,5 +1,5 @@
 using FFImageLoading.Forms;
-using Elnonex.Core.Mobile.CoreInfo;
+using static Elnonex.Core.Mobile.CoreInfo;
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;

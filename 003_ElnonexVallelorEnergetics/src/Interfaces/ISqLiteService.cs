@@ -1,0 +1,9 @@
+using SQLite;
+
+namespace Elnonex.Vallelor.Energetics.Interfaces
+{
+    public interface ISqLiteService
+    {
+        SQLiteConnection GetConnection();
+    }
+}
