@@ -122,7 +122,7 @@ namespace Elnonex.Vallelor.Energetics.Views {
             get { return (int)GetValue(SelectedIndexProperty); }
             set
             {
-                if (Equals(_selectedIndex, value))
+                if (Equals(SelectedIndex, value))
                 {
                     return;
                 }
