@@ -100,15 +100,18 @@ namespace Stubs.Device
         {
             if (Closed) return function();
             T result = default(T);
+            Exception error = null;
             using (var done = new ManualResetEventSlim())
             {
                 _looper.Post(() =>
                 {
                     try { result = function(); }
+                    catch (Exception e) { error = e; }
                     finally { done.Set(); }
                 });
                 done.Wait();
             }
+            if (error != null) throw new InvalidOperationException("Failed on the UI thread.", error);
             return result;
         }
 
@@ -132,7 +135,7 @@ namespace Stubs.Device
             else if (!Closed && words[0] == "swipe" && words.Length > 1)
                 _looper.Post(() => Swipe(words[1] == "left" ? 1 : -1));
             if (!Closed) _looper.WaitIdle();
-            return Closed ? "The app is closed." : Screen;
+            return Crash != null ? "The app has stopped: " + Crash : Closed ? "The app is closed." : Screen;
         }
 
         public void Dispose()

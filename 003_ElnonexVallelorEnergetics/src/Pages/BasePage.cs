@@ -442,6 +442,7 @@ namespace Elnonex.Vallelor.Energetics.Pages
                             // stay in place.
                             buffer[i] = null;
                             GC.Collect();
+                            break;
                         }
                     }
                 }

@@ -93,6 +93,37 @@ namespace Xamarin.Forms
             }
         }
 
+        /// <summary>
+        /// The app's own files in its Personal folder, where Forms keeps its image cache.
+        /// </summary>
+        private class AppStorage : IIsolatedStorageFile
+        {
+            private static string Full(string path)
+            {
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), path);
+            }
+
+            public Task CreateDirectoryAsync(string path)
+            {
+                Directory.CreateDirectory(Full(path));
+                return Task.FromResult(true);
+            }
+
+            public Task<bool> GetDirectoryExistsAsync(string path) { return Task.FromResult(Directory.Exists(Full(path))); }
+            public Task<bool> GetFileExistsAsync(string path) { return Task.FromResult(File.Exists(Full(path))); }
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) { return Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path)))); }
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access)
+            {
+                return OpenFileAsync(path, mode, access, FileShare.None);
+            }
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
+            {
+                return Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+            }
+        }
+
         private class AndroidPlatformServices : IPlatformServices
         {
             public bool IsInvokeRequired { get { return !Looper.MainLooper.IsCurrentThread; } }
@@ -155,7 +186,7 @@ namespace Xamarin.Forms
 
             public IIsolatedStorageFile GetUserStoreForApplication()
             {
-                throw new NotSupportedException();
+                return new AppStorage();
             }
 
             public void OpenUriAction(Uri uri)
