@@ -150,7 +150,7 @@ namespace Stubs.Device
         /// </summary>
         private void Swipe(int direction)
         {
-            var carousel = Visible(Activity.Platform.TopPage).OfType<ScrollView>().FirstOrDefault(IsCarousel);
+            var carousel = Visible(ShownPage()).OfType<ScrollView>().FirstOrDefault(IsCarousel);
             var native = (Xamarin.Forms.Platform.Android.Platform.GetRenderer(carousel)?.View as ViewGroup)?.GetChildAt(0) as HorizontalScrollView;
             if (native == null) return;
             var metrics = Activity.Resources.DisplayMetrics;
@@ -167,8 +167,7 @@ namespace Stubs.Device
         {
             _tappables.Clear();
             if (Activity?.Platform == null) return string.Empty;
-            var page = Activity.Platform.TopPage;
-            while (page is NavigationPage) page = ((NavigationPage)page).CurrentPage;
+            var page = ShownPage();
             var screen = new StringBuilder();
             screen.AppendLine("== " + page.GetType().Name);
             var lines = new List<string>();
@@ -178,6 +177,13 @@ namespace Stubs.Device
             foreach (var alert in Activity.Platform.Alerts)
                 screen.AppendLine(string.Format("(alert) {0} {1}{2}{3}", alert.Title, alert.Message, alert.Accept == null ? "" : " [ok: " + alert.Accept + "]", " [cancel: " + alert.Cancel + "]").Replace("\n", " "));
             return screen.ToString();
+        }
+
+        private Page ShownPage()
+        {
+            var page = Activity.Platform.TopPage;
+            while (page is NavigationPage) page = ((NavigationPage)page).CurrentPage;
+            return page;
         }
 
         private IEnumerable<Element> Visible(Element element)

@@ -4,6 +4,7 @@ using Elnonex.Vallelor.Energetics;
 using Elnonex.Vallelor.Energetics.Pages;
 using Elnonex.Vallelor.Energetics.Services;
 using Elnonex.Vallelor.Energetics.ViewModels;
+using Stubs.Device;
 using Xamarin.Forms;
 using Xunit;
 using XLabs.Ioc;
@@ -120,6 +121,124 @@ namespace Elnonex.Tests
                 Assert.StartsWith("== WorkoutPage", screen);
                 Assert.Contains("25:00", screen);
                 Assert.DoesNotContain("(loading)", screen);
+            }
+        }
+    
+        private static Phone StartWorkout()
+        {
+            var phone = PhoneExtensions.SetUpUser();
+            phone.TapOn("SET WORKOUT TIME");
+            phone.TapOn("GENERATE WORKOUT");
+            Assert.StartsWith("== WorkoutPage", phone.Type("wait 1"));
+            return phone;
+        }
+
+        private static string Title(string screen)
+        {
+            return screen.Split('\n')[2];
+        }
+
+        [Fact]
+        public void WorkoutCountsDownPausesAndAsksBeforeGivingUp()
+        {
+            using (var phone = StartWorkout())
+            {
+                Assert.StartsWith("07:00", Title(phone.Screen));
+                Assert.Contains("] NEXT", phone.TapOn("START"));
+                Assert.StartsWith("06:5", Title(phone.Type("wait 1.5")));
+                Assert.StartsWith("PAUSED", Title(phone.TapOn("workoutpause_icon")));
+                Assert.StartsWith("PAUSED", Title(phone.Type("wait 1.5")));
+                Assert.StartsWith("06:5", Title(phone.TapOn("workoutplay_icon")));
+
+                var firstCard = phone.Screen;
+                Assert.NotEqual(firstCard.Split('\n')[5], phone.TapOn("NEXT").Split('\n')[5]);
+
+                Assert.StartsWith("== WorkoutDetailPage", phone.TapOn("info_icon"));
+                Assert.False(phone.OnUi(() => WorkoutViewModel(phone).TimerTicking));
+                Assert.StartsWith("== WorkoutPage", phone.TapOn("close_icon_dark"));
+                Assert.True(phone.OnUi(() => WorkoutViewModel(phone).TimerTicking));
+
+                Assert.Contains("WANT TO GIVE UP?", phone.TapOn("close_icon"));
+                Assert.StartsWith("PAUSED", Title(phone.Screen));
+                Assert.DoesNotContain("WANT TO GIVE UP?", phone.TapOn("NEVER"));
+                Assert.True(phone.OnUi(() => WorkoutViewModel(phone).TimerTicking));
+                Assert.Contains("WANT TO GIVE UP?", phone.Type("back"));
+                var done = phone.TapOn("YES, I'M LAZY");
+                Assert.StartsWith("== WorkoutDonePage", done);
+                Assert.DoesNotContain("Well done!", done);
+            }
+        }
+
+        private static WorkoutViewModel WorkoutViewModel(Phone phone)
+        {
+            return (WorkoutViewModel)((NavigationPage)Application.Current.MainPage).Navigation.NavigationStack.OfType<WorkoutPage>().Single().BindingContext;
+        }
+
+        [Fact]
+        public void LastCardFinishesTheWorkout()
+        {
+            using (var phone = StartWorkout())
+            {
+                var cards = phone.OnUi(() => WorkoutViewModel(phone).ExerciseList.Count(x => x.Visible));
+                phone.TapOn("START");
+                for (var card = 1; card < cards; card++)
+                    phone.TapOn("] NEXT");
+                var done = phone.TapOn("] FINISH");
+                Assert.StartsWith("== WorkoutDonePage", done);
+                Assert.Contains("Well done!", done);
+            }
+        }
+
+        [Fact]
+        public void DifficultyChangesTheScoreThenHomeReturnsToSetup()
+        {
+            using (var phone = StartWorkout())
+            {
+                phone.TapOn("close_icon");
+                var screen = phone.TapOn("YES, I'M LAZY");
+                foreach (var choice in new[] { "WAY TOO EASY", "TOO EASY", "JUST RIGHT", "TOO HARD", "WAY TOO HARD" })
+                    Assert.Contains("] " + choice + " <", screen);
+                Assert.Contains("YOUR NEXT WORKOUT WILL NOW BE OPTIMISED", phone.TapOn("] TOO HARD"));
+                Assert.Equal(3, Resolver.Resolve<AppService>().GetUserModel().FitnessScore);
+                Assert.StartsWith("== WorkoutSetupPage", phone.TapOn("HOME"));
+                Assert.StartsWith("The app is closed", phone.Type("back"));
+            }
+        }
+
+        [Fact]
+        public void SettingsReopenTheWizardWithItsStepsBehind()
+        {
+            using (var phone = PhoneExtensions.SetUpUser())
+            {
+                Assert.StartsWith("== WizardEquipmentSelectionPage", phone.TapOn("settings_icon"));
+                Assert.Contains("CHOOSE YOUR FITNESS LEVEL", phone.Type("back"));
+                Assert.Contains("GET STARTED", phone.TapOn("BACK"));
+                Assert.StartsWith("== WorkoutSetupPage", phone.Type("back"));
+                phone.TapOn("SET WORKOUT TIME");
+                Assert.StartsWith("== WizardEquipmentSelectionPage", phone.TapOn("settings_icon"));
+                Assert.Contains("CHOOSE YOUR FITNESS LEVEL", phone.Type("back"));
+            }
+        }
+
+        [Fact]
+        public void TenTitleTapsForceSetupOnTheNextStart()
+        {
+            string folder;
+            using (var phone = PhoneExtensions.SetUpUser())
+            {
+                folder = phone.DataFolder;
+                phone.TapOn("settings_icon");
+                for (var tap = 0; tap < 9; tap++)
+                    Assert.DoesNotContain("(alert)", phone.TapOn("SELECT YOUR EQUIPMENT"));
+                Assert.Contains("(alert)  Toggled force app setup, restart app", phone.TapOn("SELECT YOUR EQUIPMENT"));
+                phone.Type("ok");
+            }
+            using (var phone = AppHost.Start(folder))
+            {
+                Assert.StartsWith("== AppSetupPage", phone.Screen);
+                phone.Type("wait 4.2");
+                Assert.Contains("GET STARTED", phone.Type("ok"));
+                Assert.False(Resolver.Resolve<AppService>().GetAppSetting().PendingForceReset);
             }
         }
     }

@@ -11,6 +11,8 @@ namespace Elnonex.Tests.Helpers
     {
         public static Phone Start(string dataFolder = null)
         {
+            // A new run of the app starts with no navigation in progress.
+            Elnonex.Vallelor.Energetics.AppInfo.FinishedNavProcess();
             var phone = new Phone(dataFolder ?? HostActivity.NewDataFolder(), typeof(MainActivity));
             phone.Start();
             return phone;

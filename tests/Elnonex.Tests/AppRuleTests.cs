@@ -1,0 +1,97 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Elnonex.Tests.Helpers;
+using Elnonex.Vallelor.Energetics;
+using Elnonex.Vallelor.Energetics.Pages;
+using Elnonex.Vallelor.Energetics.Views;
+using Stubs.Device;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Elnonex.Tests
+{
+    /// <summary>
+    /// The rules the app's jobs rest on: one navigation at a time, the carousel's snap and the
+    /// workout timer.
+    /// </summary>
+    public class AppRuleTests
+    {
+        private static Page CurrentPage()
+        {
+            return ((NavigationPage)Application.Current.MainPage).CurrentPage;
+        }
+
+        private static Phone OpenWorkoutTime()
+        {
+            var phone = PhoneExtensions.SetUpUser();
+            phone.TapOn("SET WORKOUT TIME");
+            return phone;
+        }
+
+        [Fact]
+        public void ASecondTapDuringANavigationIsIgnored()
+        {
+            using (var phone = OpenWorkoutTime())
+            {
+                phone.TapOn("GENERATE WORKOUT");
+                Assert.False(AppInfo.IsNavigationAvailable());
+                phone.TapOn("GENERATE WORKOUT");
+                phone.Type("wait 1");
+                Assert.Equal(1, phone.OnUi(() => CurrentPage().Navigation.NavigationStack.OfType<WorkoutPage>().Count()));
+                Assert.True(AppInfo.IsNavigationAvailable());
+                AppInfo.FinishedNavProcess();
+            }
+        }
+
+        private static CarouselLayout Carousel(Page page)
+        {
+            return (CarouselLayout)typeof(WorkoutPage).GetField("_carouselView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+        }
+
+        [Fact]
+        public void CarouselSnapsToTheNearestVisibleCard()
+        {
+            using (var phone = OpenWorkoutTime())
+            {
+                phone.TapOn("GENERATE WORKOUT");
+                phone.Type("wait 1");
+                var carousel = phone.OnUi(() => Carousel(CurrentPage()));
+                var last = phone.OnUi(() => carousel.Children.Count) - 2;
+
+                Assert.Equal(1, phone.OnUi(() => carousel.SelectedIndex));
+                phone.Type("swipe right");
+                Assert.Equal(1, phone.OnUi(() => carousel.SelectedIndex));
+                phone.Type("swipe left");
+                phone.Type("swipe left");
+                Assert.Equal(3, phone.OnUi(() => carousel.SelectedIndex));
+                phone.OnUi(() => { carousel.SetCurrentIndex(last); return 0; });
+                phone.Type("swipe left");
+                Assert.Equal(last, phone.OnUi(() => carousel.SelectedIndex));
+                Assert.Contains("] FINISH", phone.Screen);
+            }
+        }
+
+        private static TimeSpan TimerShown(string screen)
+        {
+            return TimeSpan.ParseExact(screen.Split('\n')[2].Substring(0, 5), "mm\\:ss", null);
+        }
+
+        [Fact]
+        public void PausedTimerResumesWithTheTimeItHadLeft()
+        {
+            using (var phone = OpenWorkoutTime())
+            {
+                phone.TapOn("GENERATE WORKOUT");
+                phone.Type("wait 1");
+                phone.TapOn("START");
+                var beforePause = TimerShown(phone.Type("wait 2.2"));
+                phone.TapOn("workoutpause_icon");
+                phone.Type("wait 3");
+                var resumed = TimerShown(phone.TapOn("workoutplay_icon"));
+                Assert.InRange(resumed, beforePause - TimeSpan.FromSeconds(1), beforePause);
+                Assert.InRange(TimerShown(phone.Type("wait 2.1")), resumed - TimeSpan.FromSeconds(3), resumed - TimeSpan.FromSeconds(1));
+            }
+        }
+    }
+}
