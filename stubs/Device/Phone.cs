@@ -68,15 +68,10 @@ namespace Stubs.Device
             {
                 Activity = (FormsAppCompatActivity)Activator.CreateInstance(_activityType);
                 Activity.Finished += (s, e) => _looper.Quit();
-                UserDialogs.Changed += OnDialogChanged;
                 Activity.Create(null);
             });
             _looper.WaitIdle();
             return Screen;
-        }
-
-        private void OnDialogChanged(object sender, EventArgs e)
-        {
         }
 
         public string Screen { get { return OnUi(Render); } }
@@ -140,7 +135,6 @@ namespace Stubs.Device
 
         public void Dispose()
         {
-            UserDialogs.Changed -= OnDialogChanged;
             if (Activity != null && !Activity.IsFinishing) _looper.Post(() => Activity.Finish());
             _looper?.Quit();
         }

@@ -1,7 +1,5 @@
 // Stand-in for the Acr.UserDialogs package: the loading dialog as state that the device's screen
 // shows while it is up.
-using System;
-
 namespace Acr.UserDialogs
 {
     public interface IUserDialogs
@@ -19,11 +17,6 @@ namespace Acr.UserDialogs
         /// </summary>
         public static string LoadingTitle { get; private set; }
 
-        /// <summary>
-        /// Raised when the loading dialog comes up or goes away, so the screen can show it.
-        /// </summary>
-        public static event EventHandler Changed;
-
         public static void Init(object activity)
         {
             Instance = new LoadingDialogs();
@@ -34,13 +27,11 @@ namespace Acr.UserDialogs
             public void ShowLoading(string title = null)
             {
                 LoadingTitle = title ?? string.Empty;
-                Changed?.Invoke(this, EventArgs.Empty);
             }
 
             public void HideLoading()
             {
                 LoadingTitle = null;
-                Changed?.Invoke(this, EventArgs.Empty);
             }
         }
     }

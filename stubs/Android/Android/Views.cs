@@ -94,7 +94,6 @@ namespace Android.Views
         public void SetBackgroundColor(Color color) { BackgroundColor = color; }
         public void SetMinimumHeight(int minHeight) { MinimumHeight = minHeight; }
         public void SetWillNotDraw(bool willNotDraw) { _willNotDraw = willNotDraw; }
-        public bool WillNotDraw() { return _willNotDraw; }
 
         public void SetPadding(int left, int top, int right, int bottom)
         {
@@ -141,15 +140,8 @@ namespace Android.Views
         public bool DispatchTouchEvent(MotionEvent e)
         {
             var args = new TouchEventArgs(true, e);
-            var handler = Touch;
-            if (handler == null) return OnTouchEvent(e);
-            handler(this, args);
-            return args.Handled;
-        }
-
-        public virtual bool OnTouchEvent(MotionEvent e)
-        {
-            return false;
+            Touch?.Invoke(this, args);
+            return Touch != null && args.Handled;
         }
 
         public class TouchEventArgs : EventArgs
@@ -192,11 +184,6 @@ namespace Android.Views
         public void RemoveViewAt(int index)
         {
             _children.RemoveAt(index);
-        }
-
-        public void RemoveAllViews()
-        {
-            _children.Clear();
         }
 
         public class ChildViewAddedEventArgs : EventArgs
