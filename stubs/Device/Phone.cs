@@ -3,7 +3,6 @@
 // order) and takes what a user types: a number taps, back, swipe left/right, wait, ok/cancel, quit.
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -59,6 +58,7 @@ namespace Stubs.Device
             _looper.Crashed += (s, e) => { Crash = e; ScreenChanged?.Invoke(this, "The app has stopped: " + e); };
             _looper.Idle += (s, e) =>
             {
+                if (ScreenChanged == null) return;
                 var screen = Render();
                 if (screen == lastScreen) return;
                 lastScreen = screen;
