@@ -184,7 +184,8 @@ namespace Elnonex.Tests
                     connection.CreateTable<SqlWorkout>();
 
                     repository.PopulateDatebaseData();
-                    for (var i = 0; i < 100 && !repository.GetAllWorkouts().Any(); i++) Thread.Sleep(50);
+                    // The download runs on after the call; the rows are all in once their count holds still.
+                    for (int i = 0, last = -1, count; i < 100 && ((count = repository.GetAllWorkouts().Count) == 0 || count != last); i++, last = count) Thread.Sleep(200);
 
                     Assert.Equal(48, repository.GetAllEquipment().Count);
                     var workouts = repository.GetAllWorkouts();

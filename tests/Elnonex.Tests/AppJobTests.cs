@@ -23,7 +23,8 @@ namespace Elnonex.Tests
             {
                 Assert.StartsWith("== AppSetupPage", phone.Screen);
                 Assert.Contains("FIND YOUR OWN WORKOUT", phone.Screen);
-                Assert.Contains("(alert)", phone.Type("wait 4.2"));
+                Assert.DoesNotContain("(alert)", phone.Type("wait 3"));
+                phone.WaitFor("(alert)");
                 var screen = phone.Type("ok");
                 Assert.StartsWith("== WizardStartupPage", screen);
                 Assert.Contains("GET STARTED", screen);
@@ -117,8 +118,7 @@ namespace Elnonex.Tests
 
                 var generating = phone.TapOn("GENERATE WORKOUT");
                 Assert.Contains("(loading) GENERATING WORKOUT", generating);
-                var screen = phone.Type("wait 1");
-                Assert.StartsWith("== WorkoutPage", screen);
+                var screen = phone.WaitFor("== WorkoutPage");
                 Assert.Contains("25:00", screen);
                 Assert.DoesNotContain("(loading)", screen);
             }
@@ -129,7 +129,7 @@ namespace Elnonex.Tests
             var phone = PhoneExtensions.SetUpUser();
             phone.TapOn("SET WORKOUT TIME");
             phone.TapOn("GENERATE WORKOUT");
-            Assert.StartsWith("== WorkoutPage", phone.Type("wait 1"));
+            phone.WaitFor("== WorkoutPage");
             return phone;
         }
 
@@ -236,7 +236,7 @@ namespace Elnonex.Tests
             using (var phone = AppHost.Start(folder))
             {
                 Assert.StartsWith("== AppSetupPage", phone.Screen);
-                phone.Type("wait 4.2");
+                phone.WaitFor("(alert)");
                 Assert.Contains("GET STARTED", phone.Type("ok"));
                 Assert.False(Resolver.Resolve<AppService>().GetAppSetting().PendingForceReset);
             }

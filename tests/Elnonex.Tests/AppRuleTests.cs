@@ -37,7 +37,7 @@ namespace Elnonex.Tests
                 phone.TapOn("GENERATE WORKOUT");
                 Assert.False(AppInfo.IsNavigationAvailable());
                 phone.TapOn("GENERATE WORKOUT");
-                phone.Type("wait 1");
+                phone.WaitFor("== WorkoutPage");
                 Assert.Equal(1, phone.OnUi(() => CurrentPage().Navigation.NavigationStack.OfType<WorkoutPage>().Count()));
                 Assert.True(AppInfo.IsNavigationAvailable());
                 AppInfo.FinishedNavProcess();
@@ -55,7 +55,7 @@ namespace Elnonex.Tests
             using (var phone = OpenWorkoutTime())
             {
                 phone.TapOn("GENERATE WORKOUT");
-                phone.Type("wait 1");
+                phone.WaitFor("== WorkoutPage");
                 var carousel = phone.OnUi(() => Carousel(CurrentPage()));
                 var last = phone.OnUi(() => carousel.Children.Count) - 2;
 
@@ -83,7 +83,7 @@ namespace Elnonex.Tests
             using (var phone = OpenWorkoutTime())
             {
                 phone.TapOn("GENERATE WORKOUT");
-                phone.Type("wait 1");
+                phone.WaitFor("== WorkoutPage");
                 phone.TapOn("START");
                 var beforePause = TimerShown(phone.Type("wait 2.2"));
                 phone.TapOn("workoutpause_icon");

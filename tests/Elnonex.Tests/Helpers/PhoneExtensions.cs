@@ -18,12 +18,24 @@ namespace Elnonex.Tests.Helpers
         }
 
         /// <summary>
+        /// Waits, as a user watching the screen does, until it shows the text (at most half a minute).
+        /// </summary>
+        public static string WaitFor(this Phone phone, string text)
+        {
+            var screen = phone.Screen;
+            for (var waited = 0; waited < 300 && !screen.Contains(text); waited++)
+                screen = phone.Type("wait 0.1");
+            Assert.True(screen.Contains(text), "The screen never showed \"" + text + "\":\n" + screen);
+            return screen;
+        }
+
+        /// <summary>
         /// A new user: waits out the loading screen and closes the welcome alert.
         /// </summary>
         public static Phone FirstStart()
         {
             var phone = AppHost.Start();
-            phone.Type("wait 4.2");
+            phone.WaitFor("(alert)");
             phone.Type("ok");
             return phone;
         }
