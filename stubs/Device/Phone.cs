@@ -1,6 +1,6 @@
 // The stand-in phone: it launches an activity the way Android does, runs the UI loop, shows the
-// screen as text (the page's class, then each visible text, image and tappable thing in reading
-// order) and takes what a user types: a number taps, back, swipe left/right, wait, ok/cancel, quit.
+// screen as text (the page's class, then each visible text, image, drawn shape and tappable thing
+// in reading order) and takes what a user types: a number taps, back, swipe left/right, wait, ok/cancel, quit.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,7 +32,7 @@ namespace Stubs.Device
         public string DataFolder { get; }
         public FormsAppCompatActivity Activity { get; private set; }
         public Exception Crash { get; private set; }
-        public bool Closed { get { return Activity == null || Activity.IsFinishing || Crash != null; } }
+        public bool Closed { get { return Activity == null || Activity.IsFinishing || Crash != null || _looper.HasQuit; } }
 
         /// <summary>
         /// Raised on the UI thread after each change of what the screen shows.
@@ -133,10 +133,18 @@ namespace Stubs.Device
             return Crash != null ? "The app has stopped: " + Crash : Closed ? "The app is closed." : Screen;
         }
 
+        /// <summary>
+        /// Closes the app: the activity finishes on the UI loop, then the loop ends.
+        /// </summary>
         public void Dispose()
         {
-            if (Activity != null && !Activity.IsFinishing) _looper.Post(() => Activity.Finish());
-            _looper?.Quit();
+            if (_looper == null) return;
+            _looper.Post(() =>
+            {
+                if (Activity != null && !Activity.IsFinishing) Activity.Finish();
+                _looper.Quit();
+            });
+            _looper.WaitQuit();
         }
 
         /// <summary>
@@ -240,7 +248,7 @@ namespace Stubs.Device
             return () => taps.ForEach(t => t.SendTapped(view));
         }
 
-        private static string Describe(Element element)
+        private string Describe(Element element)
         {
             var label = element as Label;
             var button = element as Xamarin.Forms.Button;
@@ -256,17 +264,43 @@ namespace Stubs.Device
             var textCell = element as TextCell;
             if (textCell != null) return (textCell.Text + " " + textCell.Detail).Trim();
             var switchCell = element as SwitchCell;
-            if (switchCell != null) return switchCell.Text + (switchCell.On ? " (on)" : " (off)");
-            return null;
+            if (switchCell != null) return WithFont(switchCell.Text + (switchCell.On ? " (on)" : " (off)"), FirstText(Activity.Platform.GetRow(switchCell)));
+            return Drawn(element as VisualElement);
+        }
+
+        /// <summary>
+        /// What a renderer drew for a view, as the canvas recorded it.
+        /// </summary>
+        private static string Drawn(VisualElement element)
+        {
+            var canvas = element == null ? null : Xamarin.Forms.Platform.Android.Platform.GetRenderer(element)?.View.LastDrawn;
+            if (canvas == null || !canvas.RoundRects.Any()) return null;
+            var shapes = canvas.RoundRects.Select(r => "rounded rect, radius " + r.Rx.ToString(System.Globalization.CultureInfo.InvariantCulture) + " px");
+            return "(" + element.GetType().Name + ") " + string.Join(", ", shapes);
+        }
+
+        private static TextView FirstText(AView view)
+        {
+            var group = view as ViewGroup;
+            for (var i = 0; group != null && i < group.ChildCount; i++)
+            {
+                var text = FirstText(group.GetChildAt(i));
+                if (text != null) return text;
+            }
+            return view as TextView;
+        }
+
+        private static string WithFont(string text, VisualElement element)
+        {
+            return WithFont(text, (Xamarin.Forms.Platform.Android.Platform.GetRenderer(element)?.View as ViewGroup)?.GetChildAt(0) as TextView);
         }
 
         /// <summary>
         /// A text whose native view got a typeface from its renderer shows the font's asset.
         /// </summary>
-        private static string WithFont(string text, VisualElement element)
+        private static string WithFont(string text, TextView native)
         {
             if (string.IsNullOrEmpty(text)) return null;
-            var native = (Xamarin.Forms.Platform.Android.Platform.GetRenderer(element)?.View as ViewGroup)?.GetChildAt(0) as TextView;
             var font = native?.Typeface?.AssetName;
             return font == null ? text.Replace("\n", " ") : string.Format("{0} <{1}>", text.Replace("\n", " "), font);
         }

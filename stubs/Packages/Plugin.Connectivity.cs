@@ -9,9 +9,7 @@ namespace Plugin.Connectivity.Abstractions
 {
     public enum ConnectionType
     {
-        WiFi,
-        Desktop,
-        Other
+        WiFi
     }
 
     public interface IConnectivity
@@ -29,32 +27,23 @@ namespace Plugin.Connectivity
 
         private class MachineConnectivity : IConnectivity
         {
-            public bool IsConnected { get { return ConnectionTypes.Any(); } }
+            public bool IsConnected { get { return UpLinks().Any(); } }
 
+            /// <summary>
+            /// The wireless links as WiFi; the enum names no other kind, as the app asks for no other.
+            /// </summary>
             public IEnumerable<ConnectionType> ConnectionTypes
             {
                 get
                 {
-                    return NetworkInterface.GetAllNetworkInterfaces()
-                        .Where(x => x.OperationalStatus == OperationalStatus.Up && x.NetworkInterfaceType != NetworkInterfaceType.Loopback)
-                        .Select(x => ToConnectionType(x.NetworkInterfaceType))
-                        .ToList();
+                    return UpLinks().Where(x => x.NetworkInterfaceType == NetworkInterfaceType.Wireless80211).Select(x => ConnectionType.WiFi).ToList();
                 }
             }
 
-            private static ConnectionType ToConnectionType(NetworkInterfaceType type)
+            private static IEnumerable<NetworkInterface> UpLinks()
             {
-                switch (type)
-                {
-                    case NetworkInterfaceType.Wireless80211:
-                        return ConnectionType.WiFi;
-                    case NetworkInterfaceType.Ethernet:
-                    case NetworkInterfaceType.GigabitEthernet:
-                    case NetworkInterfaceType.FastEthernetT:
-                        return ConnectionType.Desktop;
-                    default:
-                        return ConnectionType.Other;
-                }
+                return NetworkInterface.GetAllNetworkInterfaces()
+                    .Where(x => x.OperationalStatus == OperationalStatus.Up && x.NetworkInterfaceType != NetworkInterfaceType.Loopback);
             }
         }
     }

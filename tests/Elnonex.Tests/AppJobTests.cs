@@ -30,6 +30,7 @@ namespace Elnonex.Tests
                 Assert.Contains("GET STARTED", screen);
                 Assert.Contains("] MALE", screen);
                 Assert.Contains("] FEMALE", screen);
+                Assert.StartsWith("The app is closed", phone.Type("quit"));
             }
         }
 
@@ -95,10 +96,12 @@ namespace Elnonex.Tests
             using (var phone = PhoneExtensions.SetUpUser())
             {
                 var screen = phone.Screen;
-                foreach (var item in new[] { "Add Warm Up", "Add Cool Down", "Jump Rope", "Yoga Mat" })
+                foreach (var option in new[] { "Add Warm Up", "Add Cool Down" })
+                    Assert.Contains(option + " <Ubuntu-R.ttf> image: checkbox_empty.jpg", screen);
+                foreach (var item in new[] { "Jump Rope", "Yoga Mat" })
                     Assert.Contains(item + " <Ubuntu-R.ttf> image: checkbox_checked.jpg", screen);
                 Assert.Contains("Yoga Mat <Ubuntu-R.ttf> image: checkbox_empty.jpg", phone.TapOn("Yoga Mat"));
-                Assert.Contains("Add Warm Up <Ubuntu-R.ttf> image: checkbox_empty.jpg", phone.TapOn("Add Warm Up"));
+                Assert.Contains("Add Warm Up <Ubuntu-R.ttf> image: checkbox_checked.jpg", phone.TapOn("Add Warm Up"));
                 Assert.StartsWith("== WorkoutTimePage", phone.TapOn("SET WORKOUT TIME"));
             }
         }
@@ -115,11 +118,13 @@ namespace Elnonex.Tests
                 var page = (WorkoutTimePage)phone.OnUi(() => ((NavigationPage)Application.Current.MainPage).CurrentPage);
                 var colours = phone.OnUi(() => ((WorkoutTimeViewModel)page.BindingContext).TimeList.Select(x => x.TextColor).ToList());
                 Assert.Equal(new[] { AppInfo.Colour.UnselectedBlue, AppInfo.Colour.UnselectedBlue, Color.White, AppInfo.Colour.UnselectedBlue }, colours);
+                phone.Type("swipe right");
+                Assert.Contains("\n07 <", phone.Type("swipe right"));
 
                 var generating = phone.TapOn("GENERATE WORKOUT");
                 Assert.Contains("(loading) GENERATING WORKOUT", generating);
                 var screen = phone.WaitFor("== WorkoutPage");
-                Assert.Contains("25:00", screen);
+                Assert.Contains("07:00", screen);
                 Assert.DoesNotContain("(loading)", screen);
             }
         }
@@ -127,6 +132,8 @@ namespace Elnonex.Tests
         private static Phone StartWorkout()
         {
             var phone = PhoneExtensions.SetUpUser();
+            // Warm-ups come first and have no video, so their cards show the info button.
+            phone.TapOn("Add Warm Up");
             phone.TapOn("SET WORKOUT TIME");
             phone.TapOn("GENERATE WORKOUT");
             phone.WaitFor("== WorkoutPage");
@@ -138,6 +145,11 @@ namespace Elnonex.Tests
             return screen.Split('\n')[2];
         }
 
+        private static System.TimeSpan TimerShown(string screen)
+        {
+            return System.TimeSpan.ParseExact(Title(screen).Substring(0, 5), "mm\\:ss", null);
+        }
+
         [Fact]
         public void WorkoutCountsDownPausesAndAsksBeforeGivingUp()
         {
@@ -145,10 +157,13 @@ namespace Elnonex.Tests
             {
                 Assert.StartsWith("07:00", Title(phone.Screen));
                 Assert.Contains("] NEXT", phone.TapOn("START"));
-                Assert.StartsWith("06:5", Title(phone.Type("wait 1.5")));
+                var beforePause = TimerShown(phone.Type("wait 2.2"));
+                Assert.StartsWith("06:5", Title(phone.Screen));
                 Assert.StartsWith("PAUSED", Title(phone.TapOn("workoutpause_icon")));
-                Assert.StartsWith("PAUSED", Title(phone.Type("wait 1.5")));
-                Assert.StartsWith("06:5", Title(phone.TapOn("workoutplay_icon")));
+                Assert.StartsWith("PAUSED", Title(phone.Type("wait 3")));
+                var resumed = TimerShown(phone.TapOn("workoutplay_icon"));
+                Assert.InRange(resumed, beforePause - System.TimeSpan.FromSeconds(1), beforePause);
+                Assert.InRange(TimerShown(phone.Type("wait 2.1")), resumed - System.TimeSpan.FromSeconds(3), resumed - System.TimeSpan.FromSeconds(1));
 
                 var firstCard = phone.Screen;
                 Assert.NotEqual(firstCard.Split('\n')[5], phone.TapOn("NEXT").Split('\n')[5]);

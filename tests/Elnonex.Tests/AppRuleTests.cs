@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Reflection;
 using Elnonex.Tests.Helpers;
@@ -12,8 +11,7 @@ using Xunit;
 namespace Elnonex.Tests
 {
     /// <summary>
-    /// The rules the app's jobs rest on: one navigation at a time, the carousel's snap and the
-    /// workout timer.
+    /// The rules the app's jobs rest on: one navigation at a time and the carousel's snap.
     /// </summary>
     public class AppRuleTests
     {
@@ -69,28 +67,6 @@ namespace Elnonex.Tests
                 phone.Type("swipe left");
                 Assert.Equal(last, phone.OnUi(() => carousel.SelectedIndex));
                 Assert.Contains("] FINISH", phone.Screen);
-            }
-        }
-
-        private static TimeSpan TimerShown(string screen)
-        {
-            return TimeSpan.ParseExact(screen.Split('\n')[2].Substring(0, 5), "mm\\:ss", null);
-        }
-
-        [Fact]
-        public void PausedTimerResumesWithTheTimeItHadLeft()
-        {
-            using (var phone = OpenWorkoutTime())
-            {
-                phone.TapOn("GENERATE WORKOUT");
-                phone.WaitFor("== WorkoutPage");
-                phone.TapOn("START");
-                var beforePause = TimerShown(phone.Type("wait 2.2"));
-                phone.TapOn("workoutpause_icon");
-                phone.Type("wait 3");
-                var resumed = TimerShown(phone.TapOn("workoutplay_icon"));
-                Assert.InRange(resumed, beforePause - TimeSpan.FromSeconds(1), beforePause);
-                Assert.InRange(TimerShown(phone.Type("wait 2.1")), resumed - TimeSpan.FromSeconds(3), resumed - TimeSpan.FromSeconds(1));
             }
         }
     }

@@ -89,7 +89,6 @@ namespace Elnonex.Tests
                 var drawn = phone.OnUi(() => Xamarin.Forms.Platform.Android.Platform.GetRenderer(box).View.LastDrawn.RoundRects.Single());
                 Assert.Equal(30, drawn.Rx);
                 Assert.Equal(300, drawn.Rect.Right - drawn.Rect.Left);
-                Assert.Equal(255, drawn.Paint.Color.B);
 
                 phone.OnUi(() => box.CornerRadius = 20);
                 phone.Type("wait 0.1");

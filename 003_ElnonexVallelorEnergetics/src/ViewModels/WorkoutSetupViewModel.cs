@@ -84,14 +84,12 @@ namespace Elnonex.Vallelor.Energetics.ViewModels
                 {
                     Title = "Add Warm Up", 
                     IsOptionItem = true, 
-                    Checked = true,
                     CheckBoxClassId = "Add Warm Up CheckBox"
                 },
                 new CheckableGridModel
                 {
                     Title = "Add Cool Down", 
                     IsOptionItem = true, 
-                    Checked = true,
                     CheckBoxClassId = "Add Cool Down CheckBox"
                 }
             };

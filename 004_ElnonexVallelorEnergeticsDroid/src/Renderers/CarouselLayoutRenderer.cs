@@ -14,36 +14,49 @@ namespace Elnonex.Vallelor.Energetics.Droid.Renderers
     /// <summary>
     /// Scrolls the carousel to the card it is asked for, and snaps to the nearest card when the
     /// user lets go of a drag; either way the card becomes the selected one. Cards sit one
-    /// CarouselCardCenterDistance apart; hidden cards take no room.
+    /// CarouselCardCenterDistance apart; hidden cards take no room. The cards scroll in the
+    /// horizontal scroll view that ScrollViewRenderer holds for a horizontal ScrollView.
     /// </summary>
-    public class CarouselLayoutRenderer : ViewRenderer<CarouselLayout, HorizontalScrollView>
+    public class CarouselLayoutRenderer : ScrollViewRenderer
     {
-        protected override HorizontalScrollView CreateNativeControl()
-        {
-            var scrollView = new HorizontalScrollView(Context);
-            scrollView.Touch += OnTouch;
-            return scrollView;
-        }
+        private HorizontalScrollView _scrollView;
 
-        protected override void OnElementChanged(ElementChangedEventArgs<CarouselLayout> e)
+        private CarouselLayout Carousel { get { return (CarouselLayout)Element; } }
+
+        protected override void OnElementChanged(VisualElementChangedEventArgs e)
         {
             base.OnElementChanged(e);
 
-            if (e.OldElement != null)
-                e.OldElement.ShouldScrollToIndex -= OnShouldScrollToIndex;
-            if (e.NewElement == null)
+            var oldCarousel = e.OldElement as CarouselLayout;
+            if (oldCarousel != null)
+            {
+                oldCarousel.PropertyChanged -= OnCarouselPropertyChanged;
+                oldCarousel.ShouldScrollToIndex -= OnShouldScrollToIndex;
+            }
+            var carousel = e.NewElement as CarouselLayout;
+            if (carousel == null)
                 return;
 
-            e.NewElement.ShouldScrollToIndex += OnShouldScrollToIndex;
-            ScrollToIndex(NearestIndex());
+            carousel.PropertyChanged += OnCarouselPropertyChanged;
+            carousel.ShouldScrollToIndex += OnShouldScrollToIndex;
+
+            // ScrollViewRenderer adds its horizontal scroll view after this call.
+            Post(() =>
+            {
+                if (_scrollView == null)
+                {
+                    _scrollView = (HorizontalScrollView)GetChildAt(0);
+                    _scrollView.Touch += OnTouch;
+                }
+                ScrollToIndex(NearestIndex());
+            });
         }
 
-        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void OnCarouselPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            base.OnElementPropertyChanged(sender, e);
-
+            // Raised before the carousel rebuilds its cards.
             if (e.PropertyName == CarouselLayout.ItemsSourceProperty.PropertyName)
-                ScrollToIndex(NearestIndex());
+                Post(() => ScrollToIndex(NearestIndex()));
         }
 
         private void OnShouldScrollToIndex(object sender, int index)
@@ -53,19 +66,20 @@ namespace Elnonex.Vallelor.Energetics.Droid.Renderers
 
         private void OnTouch(object sender, Android.Views.View.TouchEventArgs e)
         {
+            // The scroll view handles the touch itself; the snap comes after it.
             e.Handled = false;
-            if (e.Event.Action == MotionEventActions.Up)
-                ScrollToIndex(NearestIndex());
+            if (e.Event.Action == MotionEventActions.Up || e.Event.Action == MotionEventActions.Cancel)
+                Post(() => ScrollToIndex(NearestIndex()));
         }
 
         private int[] VisibleIndexes()
         {
-            return Element.Children.Select((card, index) => card.IsVisible ? index : -1).Where(index => index >= 0).ToArray();
+            return Carousel.Children.Select((card, index) => card.IsVisible ? index : -1).Where(index => index >= 0).ToArray();
         }
 
         private int CardDistance()
         {
-            return (int)(Element.CarouselCardCenterDistance * Context.Resources.DisplayMetrics.Density);
+            return (int)(Carousel.CarouselCardCenterDistance * Context.Resources.DisplayMetrics.Density);
         }
 
         /// <summary>
@@ -76,7 +90,7 @@ namespace Elnonex.Vallelor.Energetics.Droid.Renderers
             var visible = VisibleIndexes();
             if (visible.Length == 0 || CardDistance() <= 0)
                 return -1;
-            var place = (int)Math.Round((double)Control.ScrollX / CardDistance());
+            var place = (int)Math.Round((double)_scrollView.ScrollX / CardDistance());
             return visible[Math.Max(0, Math.Min(visible.Length - 1, place))];
         }
 
@@ -85,8 +99,8 @@ namespace Elnonex.Vallelor.Energetics.Droid.Renderers
             var place = Array.IndexOf(VisibleIndexes(), index);
             if (place < 0)
                 return;
-            Control.SmoothScrollTo(place * CardDistance(), 0);
-            Element.SelectedIndex = index;
+            _scrollView.SmoothScrollTo(place * CardDistance(), 0);
+            Carousel.SelectedIndex = index;
         }
     }
 }

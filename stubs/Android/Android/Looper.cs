@@ -28,6 +28,11 @@ namespace Android.OS
         public bool IsCurrentThread { get { return Thread.CurrentThread == _thread; } }
 
         /// <summary>
+        /// True once the loop has been told to quit: it runs no more posted work.
+        /// </summary>
+        public bool HasQuit { get { lock (_queue) return _quit; } }
+
+        /// <summary>
         /// Starts a new UI thread for a fresh run of the device.
         /// </summary>
         public static Looper PrepareMainLooper()
@@ -55,6 +60,14 @@ namespace Android.OS
                 _quit = true;
                 Monitor.PulseAll(_queue);
             }
+        }
+
+        /// <summary>
+        /// Blocks until the UI thread has ended.
+        /// </summary>
+        public void WaitQuit()
+        {
+            _thread?.Join();
         }
 
         /// <summary>

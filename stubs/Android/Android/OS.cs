@@ -1,6 +1,8 @@
 // Stand-in for Android's Android.OS, Android.Util and Android.App: the device's build facts
 // (SDK 25), its display metrics, the application context and activities.
 using System;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace Android.OS
 {
@@ -15,7 +17,17 @@ namespace Android.OS
 
     public static class Build
     {
-        public static string Serial { get { return "STANDIN" + Environment.MachineName.GetHashCode().ToString("X8"); } }
+        /// <summary>
+        /// The same on every start of the device: made from the machine's name.
+        /// </summary>
+        public static string Serial
+        {
+            get
+            {
+                using (var sha = SHA256.Create())
+                    return "STANDIN" + BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName)), 0, 4).Replace("-", "");
+            }
+        }
 
         public static class VERSION
         {
@@ -35,9 +47,7 @@ namespace Android.Util
 
     public enum ComplexUnitType
     {
-        Px = 0,
-        Dip = 1,
-        Sp = 2
+        Dip = 1
     }
 }
 

@@ -11,7 +11,6 @@ namespace Android.Views
     public enum ViewStates
     {
         Visible = 0,
-        Invisible = 4,
         Gone = 8
     }
 
@@ -32,9 +31,8 @@ namespace Android.Views
 
     public enum MotionEventActions
     {
-        Down = 0,
         Up = 1,
-        Move = 2
+        Cancel = 3
     }
 
     public class MotionEvent
@@ -70,11 +68,6 @@ namespace Android.Views
         public Context Context { get; }
         public ViewStates Visibility { get; set; }
         public bool LongClickable { get; set; } = true;
-        public int MinimumHeight { get; private set; }
-        public int PaddingLeft { get; private set; }
-        public int PaddingTop { get; private set; }
-        public int PaddingRight { get; private set; }
-        public int PaddingBottom { get; private set; }
         public Color? BackgroundColor { get; private set; }
         public int Left { get; private set; }
         public int Top { get; private set; }
@@ -92,16 +85,11 @@ namespace Android.Views
         public event EventHandler<TouchEventArgs> Touch;
 
         public void SetBackgroundColor(Color color) { BackgroundColor = color; }
-        public void SetMinimumHeight(int minHeight) { MinimumHeight = minHeight; }
         public void SetWillNotDraw(bool willNotDraw) { _willNotDraw = willNotDraw; }
 
-        public void SetPadding(int left, int top, int right, int bottom)
-        {
-            PaddingLeft = left;
-            PaddingTop = top;
-            PaddingRight = right;
-            PaddingBottom = bottom;
-        }
+        // Native views are not laid out here, so a minimum height and padding change nothing.
+        public void SetMinimumHeight(int minHeight) { }
+        public void SetPadding(int left, int top, int right, int bottom) { }
 
         public void Layout(int l, int t, int r, int b)
         {
@@ -135,6 +123,15 @@ namespace Android.Views
                 Draw(canvas);
                 LastDrawn = canvas;
             });
+        }
+
+        /// <summary>
+        /// Runs the action on the UI loop, after the work already posted to it.
+        /// </summary>
+        public bool Post(Action action)
+        {
+            OS.Looper.MainLooper.Post(action);
+            return true;
         }
 
         public bool DispatchTouchEvent(MotionEvent e)
@@ -178,7 +175,7 @@ namespace Android.Views
         public void AddView(View child)
         {
             _children.Add(child);
-            ChildViewAdded?.Invoke(this, new ChildViewAddedEventArgs(this, child));
+            ChildViewAdded?.Invoke(this, new ChildViewAddedEventArgs(child));
         }
 
         public void RemoveViewAt(int index)
@@ -188,13 +185,11 @@ namespace Android.Views
 
         public class ChildViewAddedEventArgs : EventArgs
         {
-            public ChildViewAddedEventArgs(View parent, View child)
+            public ChildViewAddedEventArgs(View child)
             {
-                Parent = parent;
                 Child = child;
             }
 
-            public View Parent { get; }
             public View Child { get; }
         }
     }

@@ -23,9 +23,12 @@ namespace Android.Widget
 
         public void SetTextColor(Color color) { CurrentTextColor = color; }
 
+        /// <summary>
+        /// The renderers give sizes in dip, which the display's density turns into pixels.
+        /// </summary>
         public void SetTextSize(ComplexUnitType unit, float size)
         {
-            TextSize = unit == ComplexUnitType.Px ? size : size * Context.Resources.DisplayMetrics.Density;
+            TextSize = size * Context.Resources.DisplayMetrics.Density;
         }
     }
 

@@ -76,6 +76,14 @@ namespace Xamarin.Forms.Platform.Android
             return _rows.TryGetValue(row, out cell) ? cell : null;
         }
 
+        /// <summary>
+        /// The native list row built for a cell.
+        /// </summary>
+        public AView GetRow(Cell cell)
+        {
+            return _rows.FirstOrDefault(row => row.Value == cell).Key;
+        }
+
         public void AnswerAlert(bool accept)
         {
             var alert = Alerts.Last();
@@ -161,7 +169,10 @@ namespace Xamarin.Forms.Platform.Android
 
         public IReadOnlyList<Page> ModalStack { get { return _modals; } }
 
-        public IReadOnlyList<Page> NavigationStack { get { return new List<Page>(); } }
+        /// <summary>
+        /// The platform itself holds modal pages only; the others sit on a NavigationPage's stack.
+        /// </summary>
+        public IReadOnlyList<Page> NavigationStack { get { return new Page[0]; } }
 
         public Task PushModalAsync(Page page) { return PushModalAsync(page, true); }
 
@@ -202,7 +213,7 @@ namespace Xamarin.Forms.Platform.Android
 
         private static Exception NotGlobal()
         {
-            return new InvalidOperationException("This is not supported globally on Android, please use a NavigationPage.");
+            return new InvalidOperationException("Pages are pushed and popped on a NavigationPage; outside one the platform keeps modal pages only.");
         }
     }
 }

@@ -1,6 +1,6 @@
-// Stand-in for the renderer bases of Xamarin.Forms' Android platform: a renderer is handed its
-// element, hears the element's property changes, keeps its native view laid out at the element's
-// bounds (in px) and creates the native widget its subclass configures.
+// Stand-in for the renderers of Xamarin.Forms' Android platform: a renderer is handed its element,
+// hears the element's property changes and keeps its native view laid out at the element's bounds
+// (in px). The base creates no native widget; the renderers of Forms' own views create theirs.
 using System;
 using System.ComponentModel;
 using Android.Content;
@@ -96,61 +96,98 @@ namespace Xamarin.Forms.Platform.Android
             Control = control;
             AddView(control);
         }
+    }
 
+    /// <summary>
+    /// The renderers of Forms' own views: each creates its native widget in OnElementChanged,
+    /// when it first gets an element.
+    /// </summary>
+    public abstract class NativeWidgetRenderer<TView, TNativeView> : ViewRenderer<TView, TNativeView> where TView : View where TNativeView : AView
+    {
         protected override void OnElementChanged(ElementChangedEventArgs<TView> e)
         {
             base.OnElementChanged(e);
-            if (Control == null && e.NewElement != null)
-            {
-                var control = CreateNativeControl();
-                if (control != null) SetNativeControl(control);
-            }
+            if (Control == null && e.NewElement != null) SetNativeControl(CreateNativeControl());
         }
     }
 
-    public class LabelRenderer : ViewRenderer<Label, TextView>
+    public class LabelRenderer : NativeWidgetRenderer<Label, TextView>
     {
         protected override TextView CreateNativeControl() { return new TextView(Context); }
     }
 
-    public class ButtonRenderer : ViewRenderer<Button, AButton>
+    public class ButtonRenderer : NativeWidgetRenderer<Button, AButton>
     {
         protected override AButton CreateNativeControl() { return new AButton(Context); }
     }
 
-    public class EntryRenderer : ViewRenderer<Entry, EditText>
+    public class EntryRenderer : NativeWidgetRenderer<Entry, EditText>
     {
         protected override EditText CreateNativeControl() { return new EditText(Context); }
     }
 
-    public class EditorRenderer : ViewRenderer<Editor, EditText>
+    public class EditorRenderer : NativeWidgetRenderer<Editor, EditText>
     {
         protected override EditText CreateNativeControl() { return new EditText(Context); }
     }
 
-    public class DatePickerRenderer : ViewRenderer<DatePicker, EditText>
+    public class DatePickerRenderer : NativeWidgetRenderer<DatePicker, EditText>
     {
         protected override EditText CreateNativeControl() { return new EditText(Context); }
     }
 
-    public class TimePickerRenderer : ViewRenderer<TimePicker, EditText>
+    public class TimePickerRenderer : NativeWidgetRenderer<TimePicker, EditText>
     {
         protected override EditText CreateNativeControl() { return new EditText(Context); }
     }
 
-    public class PickerRenderer : ViewRenderer<Picker, EditText>
+    public class PickerRenderer : NativeWidgetRenderer<Picker, EditText>
     {
         protected override EditText CreateNativeControl() { return new EditText(Context); }
     }
 
-    public class ListViewRenderer : ViewRenderer<ListView, AListView>
+    public class ListViewRenderer : NativeWidgetRenderer<ListView, AListView>
     {
         protected override AListView CreateNativeControl() { return new AListView(Context); }
     }
 
-    public class TableViewRenderer : ViewRenderer<TableView, AListView>
+    public class TableViewRenderer : NativeWidgetRenderer<TableView, AListView>
     {
         protected override AListView CreateNativeControl() { return new AListView(Context); }
+    }
+
+    public class VisualElementChangedEventArgs : ElementChangedEventArgs<VisualElement>
+    {
+        public VisualElementChangedEventArgs(VisualElement oldElement, VisualElement newElement) : base(oldElement, newElement)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Renders a ScrollView. Once it has its element, a horizontal one scrolls in a
+    /// HorizontalScrollView, its child 0.
+    /// </summary>
+    public class ScrollViewRenderer : ViewGroup, IVisualElementRenderer
+    {
+        public ScrollViewRenderer() : base(Forms.Context)
+        {
+        }
+
+        public VisualElement Element { get; private set; }
+        AView IVisualElementRenderer.View { get { return this; } }
+
+        public void SetElement(VisualElement element)
+        {
+            var oldElement = Element;
+            Element = element;
+            OnElementChanged(new VisualElementChangedEventArgs(oldElement, element));
+            if (ChildCount == 0 && ((ScrollView)element).Orientation == ScrollOrientation.Horizontal)
+                AddView(new HorizontalScrollView(Context));
+        }
+
+        protected virtual void OnElementChanged(VisualElementChangedEventArgs e)
+        {
+        }
     }
 
     public class BoxRenderer : VisualElementRenderer<BoxView>
