@@ -153,11 +153,19 @@ namespace Stubs.Device
         private void Swipe(int direction)
         {
             var carousel = Visible(ShownPage()).OfType<ScrollView>().FirstOrDefault(IsCarousel);
-            var native = (Xamarin.Forms.Platform.Android.Platform.GetRenderer(carousel)?.View as ViewGroup)?.GetChildAt(0) as HorizontalScrollView;
+            var native = NativeChild(carousel) as HorizontalScrollView;
             if (native == null) return;
             var metrics = Activity.Resources.DisplayMetrics;
             native.ScrollTo(native.ScrollX + direction * metrics.WidthPixels / 2, 0);
             native.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 0, 0, 0));
+        }
+
+        /// <summary>
+        /// The native view that the element's renderer holds as its first child.
+        /// </summary>
+        private static AView NativeChild(VisualElement element)
+        {
+            return (Xamarin.Forms.Platform.Android.Platform.GetRenderer(element)?.View as ViewGroup)?.GetChildAt(0);
         }
 
         private static bool IsCarousel(ScrollView view)
@@ -216,7 +224,7 @@ namespace Stubs.Device
 
         private static IEnumerable<AView> Rows(VisualElement list)
         {
-            var native = (Xamarin.Forms.Platform.Android.Platform.GetRenderer(list)?.View as ViewGroup)?.GetChildAt(0) as ViewGroup;
+            var native = NativeChild(list) as ViewGroup;
             for (var i = 0; native != null && i < native.ChildCount; i++)
                 if (native.GetChildAt(i).Visibility != ViewStates.Gone)
                     yield return native.GetChildAt(i);
@@ -292,7 +300,7 @@ namespace Stubs.Device
 
         private static string WithFont(string text, VisualElement element)
         {
-            return WithFont(text, (Xamarin.Forms.Platform.Android.Platform.GetRenderer(element)?.View as ViewGroup)?.GetChildAt(0) as TextView);
+            return WithFont(text, NativeChild(element) as TextView);
         }
 
         /// <summary>
