@@ -19,11 +19,13 @@ namespace Elnonex.Core.Mobile.Droid.Renderers
 			var button = (CButton)e.NewElement;
 			GradientDrawable gd = new GradientDrawable();
 
-			if (Control != null)
+			if (Control != null && button != null)
 			{
 				var radius = button.CornerRadius;
 				gd.SetCornerRadius(radius);
-				gd.SetStroke(button.BorderRadius, button.BorderColor.ToAndroid());
+				gd.SetStroke((int)button.BorderWidth, button.BorderColor.ToAndroid());
+				gd.SetColor(button.BackgroundColor.ToAndroid());
+				Control.Background = gd;
 
 				if (button != null)
 				{

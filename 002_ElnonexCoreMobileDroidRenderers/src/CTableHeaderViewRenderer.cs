@@ -24,7 +24,8 @@ namespace Elnonex.Core.Mobile.Droid.Renderers
 
 		protected override Android.Views.View GetCellCore(Xamarin.Forms.Cell item, Android.Views.View convertView, ViewGroup parent, Context context)
 		{
-			ViewGroup linearLayout = base.GetCellCore(item, convertView, parent, context) as ViewGroup;
+			// A recycled row that was emptied for a header without text cannot show text again.
+			ViewGroup linearLayout = base.GetCellCore(item, convertView?.Visibility == ViewStates.Gone ? null : convertView, parent, context) as ViewGroup;
 
 			// A null or empty Text marks a header that should take no space.
 			if (string.IsNullOrEmpty(((item as TextCell)).Text))

@@ -29,28 +29,11 @@ namespace CoreControls
             LoadApplication(new Application { MainPage = new ContentPage { Content = new ScrollView { Content = Controls() } } });
         }
 
-        public class Setting
-        {
-            public string LeftText { get; set; }
-            public string RightText { get; set; }
-        }
-
         public class Tick
         {
             public string Name { get; set; }
             public string Detail { get; set; }
             public bool Selected { get; set; }
-        }
-
-        private class RowTemplates : DataTemplateSelector
-        {
-            private readonly DataTemplate _settings = new DataTemplate(typeof(CSettingsCell));
-            private readonly DataTemplate _tickable = new DataTemplate(typeof(CTickableCell));
-
-            protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
-            {
-                return item is Tick ? _tickable : _settings;
-            }
         }
 
         private static View Controls()
@@ -77,13 +60,13 @@ namespace CoreControls
                 {
                     clicked,
                     new CLabel(false) { Text = string.Format("Screen {0} x {1} dp, status bar {2} px, both bars {3} px", device.GetScreenSize().Width, device.GetScreenSize().Height, device.GetTopBarHeight(), device.GetCombinedBarHeight()) },
-                    new Xamarin.Forms.ListView { ItemTemplate = new RowTemplates(), ItemsSource = new object[] { new Setting { LeftText = "Units", RightText = "Metric" }, new Tick { Name = "Reminders", Detail = "Every morning", Selected = true } } },
+                    new Xamarin.Forms.ListView { ItemTemplate = new DataTemplate(typeof(CTickableCell)), ItemsSource = new[] { new Tick { Name = "Reminders", Detail = "Every morning", Selected = true } } },
                     new TableView
                     {
                         Root = new TableRoot
                         {
                             new TableSection("Sound") { new SwitchCell { Text = "Sound effects", On = true } },
-                            new TableSection("") { new TextCell { Text = "About", Detail = "Version 1" } }
+                            new TableSection("") { new CSettingsCell { LeftText = "Units", RightText = "Metric" }, new TextCell { Text = "About", Detail = "Version 1" } }
                         }
                     },
                     frame,

@@ -129,18 +129,27 @@ namespace Elnonex.Tests
         [Fact]
         public void BundledDatabaseIsCopiedOnFirstStart()
         {
+            string path;
             using (var phone = AppHost.Start())
             {
-                Assert.True(File.Exists(AppHost.DatabasePath(phone)));
+                path = AppHost.DatabasePath(phone);
+                Assert.True(File.Exists(path));
                 Assert.Equal(48, Resolver.Resolve<EquipmentService>().GetAllEquipment().Count);
                 Assert.Equal(54, Resolver.Resolve<IDataRepository>().GetAllWorkouts().Count);
             }
+
+            // Reverting puts the bundled copy back over the database the app has written to.
+            new Elnonex.Vallelor.Energetics.Droid.Platform.SqLiteService_Droid().RevertDatabase();
+            var bundled = new MemoryStream();
+            typeof(AppInfo).Assembly.GetManifestResourceStream("Ri.Vallelor.Energetics.Assets." + AppInfo.DATABASE_NAME).CopyTo(bundled);
+            Assert.Equal(bundled.ToArray(), File.ReadAllBytes(path));
         }
 
         [Theory]
-        [InlineData("energeticsdb.db")]
-        [InlineData("energeticsdb_20170117.db")]
-        public void LegacyDatabaseIsCarriedOverAndKeptAsBackup(string legacyName)
+        [InlineData("energeticsdb.db", true)]
+        [InlineData("energeticsdb_20170117.db", true)]
+        [InlineData("energeticsdb.db", false)]
+        public void LegacyDatabaseIsCarriedOverAndKeptAsBackup(string legacyName, bool setUp)
         {
             var folder = HostActivity.NewDataFolder();
             Directory.CreateDirectory(folder);
@@ -149,16 +158,20 @@ namespace Elnonex.Tests
                 legacy.CreateTable<SqlAppSettings>();
                 legacy.CreateTable<SqlUserModel>();
                 legacy.CreateTable<SqlEquipmentItem>();
-                legacy.Insert(new SqlAppSettings { Id = 1, SettingsExist = true });
-                legacy.Insert(new SqlUserModel { Id = 1, FitnessScore = 5, UserDataExists = true });
+                if (setUp)
+                {
+                    legacy.Insert(new SqlAppSettings { Id = 1, SettingsExist = true });
+                    legacy.Insert(new SqlUserModel { Id = 1, FitnessScore = 5, UserDataExists = true });
+                }
                 legacy.Insert(new SqlEquipmentItem { Name = "Yoga Mat", Category = "Yoga, Pilates", UserOwned = true });
                 legacy.Insert(new SqlEquipmentItem { Name = "Kettlebell", Category = "Functional Training" });
             }
 
             using (var phone = AppHost.Start(folder))
             {
-                Assert.StartsWith("== WorkoutSetupPage", phone.Screen);
-                Assert.Equal(5, Resolver.Resolve<AppService>().GetUserModel().FitnessScore);
+                // A legacy user without settings goes through app setup again.
+                Assert.StartsWith(setUp ? "== WorkoutSetupPage" : "== AppSetupPage", phone.Screen);
+                Assert.Equal(setUp ? 5 : 0, Resolver.Resolve<AppService>().GetUserModel().FitnessScore);
                 Assert.Equal(new[] { "Yoga Mat" }, Resolver.Resolve<EquipmentService>().GetAllOwnedEquipment().Select(x => x.Name));
                 Assert.False(File.Exists(Path.Combine(folder, legacyName)));
                 Assert.True(File.Exists(Path.Combine(folder, AppInfo.OLD_DATABASE_BACKUP)));

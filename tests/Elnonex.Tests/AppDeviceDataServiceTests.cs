@@ -13,7 +13,9 @@ namespace Elnonex.Tests
             var service = new DeviceDataService_Droid();
 
             Assert.Equal(new Size(360, 640), service.GetScreenSize());
-            Assert.Equal(new Size(360, 598), service.GetScreenSizeNoNav());
+            // The width shrinks by the share of the height that the navigation bar takes.
+            Assert.Equal(336.375, service.GetScreenSizeNoNav().Width, 3);
+            Assert.Equal(598, service.GetScreenSizeNoNav().Height);
             Assert.Equal("1.2", service.AppVersion());
             Assert.Equal("12", service.AppBuild());
             Assert.True(service.PermissionsRequired());

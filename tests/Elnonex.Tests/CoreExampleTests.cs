@@ -13,7 +13,7 @@ namespace Elnonex.Tests
             using (var phone = new Phone(HostActivity.NewDataFolder(), typeof(CoreControlsActivity)))
             {
                 var screen = phone.Start();
-                foreach (var text in new[] { "Screen 360 x 640 dp, status bar 72 px, both bars 198 px", "Units", "Metric", "Reminders", "Every morning", "Sound effects (on) <Ubuntu-R.ttf>", "About Version 1", "(CRoundedBox) rounded rect, radius 24 px", "Bold label <Ubuntu-B.ttf>" })
+                foreach (var text in new[] { "Screen 360 x 640 dp, status bar 72 px, both bars 198 px", "Units", "Metric", "Reminders", "Every morning", "image: tick_icon.png", "Sound effects (on) <Ubuntu-R.ttf>", "About Version 1", "(CRoundedBox) rounded rect, radius 24 px", "Bold label <Ubuntu-B.ttf>" })
                     Assert.Contains(text, screen);
 
                 var controls = new[] { ("Frame", "frame"), ("star.png", "image button"), ("Date <Ubuntu-B.ttf>", "label picker"), ("Name <Ubuntu-B.ttf>", "multiple labels"), ("SHOW FADE LAYOUT", "button") };

@@ -29,7 +29,7 @@ namespace Elnonex.Tests
             using (var phone = HostActivity.Show(() =>
             {
                 label = new CLabel(false) { Text = "Hello" };
-                button = new CButton { Text = "Go", FontAttributes = FontAttributes.Bold };
+                button = new CButton { Text = "Go", FontAttributes = FontAttributes.Bold, CornerRadius = 5, BorderWidth = 2, BorderColor = Color.Red };
                 entry = new Entry { FontAttributes = FontAttributes.Italic };
                 editor = new CEditor();
                 return new ContentPage { Content = new StackLayout { Children = { label, button, entry, editor } } };
@@ -37,6 +37,8 @@ namespace Elnonex.Tests
             {
                 Assert.Equal("Ubuntu-R.ttf", phone.OnUi(() => Native<TextView>(label).Typeface.AssetName));
                 Assert.Equal("Ubuntu-B.ttf", phone.OnUi(() => Native<TextView>(button).Typeface.AssetName));
+                var shape = (Android.Graphics.Drawables.GradientDrawable)phone.OnUi(() => Native<TextView>(button).Background);
+                Assert.Equal((5f, 2), (shape.CornerRadius, shape.StrokeWidth));
                 Assert.Equal("Ubuntu-RI.ttf", phone.OnUi(() => Native<TextView>(entry).Typeface.AssetName));
                 Assert.Equal(0, phone.OnUi(() => Native<TextView>(editor).BackgroundColor.Value.A));
                 Assert.Contains("Hello <Ubuntu-R.ttf>", phone.Screen);
@@ -126,6 +128,9 @@ namespace Elnonex.Tests
                 Assert.Equal(ViewStates.Gone, empty.Visibility);
                 Assert.Equal(0, empty.ChildCount);
                 Assert.Equal(ViewStates.Visible, rows.GetChildAt(3).Visibility);
+                // The emptied row, recycled for a header with text, is built afresh.
+                var reused = phone.OnUi(() => (ViewGroup)new Elnonex.Core.Mobile.Droid.Renderers.CTableHeaderViewRenderer().GetCell(new TextCell { Text = "Later" }, empty, rows, rows.Context));
+                Assert.Equal((ViewStates.Visible, 2), (reused.Visibility, reused.ChildCount));
 
                 var screen = phone.Screen;
                 Assert.Contains("Sound (off)", screen);

@@ -11,13 +11,20 @@ namespace Elnonex.Core.Mobile.Cells
     public class CSettingsCell : CViewCell
     {
         public bool HasDisclosure { get; set; }
-        public string LeftText { get; set; }
-        public string RightText { get; set; }
-        public Color CustomBackgroundColor { get; set; }
-        public Color TextColor { get; set; }
-        public string IconUrl { get; set; }
-        public TextAlignment HorizontalAlignment { get; set; }
-        public TextAlignment VerticalAlignment { get; set; }
+        private string _leftText;
+        public string LeftText { get { return _leftText; } set { _leftText = value; OnPropertyChanged(); } }
+        private string _rightText;
+        public string RightText { get { return _rightText; } set { _rightText = value; OnPropertyChanged(); } }
+        private Color _customBackgroundColor;
+        public Color CustomBackgroundColor { get { return _customBackgroundColor; } set { _customBackgroundColor = value; OnPropertyChanged(); } }
+        private Color _textColor;
+        public Color TextColor { get { return _textColor; } set { _textColor = value; OnPropertyChanged(); } }
+        private string _iconUrl;
+        public string IconUrl { get { return _iconUrl; } set { _iconUrl = value; OnPropertyChanged(); } }
+        private TextAlignment _horizontalAlignment;
+        public TextAlignment HorizontalAlignment { get { return _horizontalAlignment; } set { _horizontalAlignment = value; OnPropertyChanged(); } }
+        private TextAlignment _verticalAlignment;
+        public TextAlignment VerticalAlignment { get { return _verticalAlignment; } set { _verticalAlignment = value; OnPropertyChanged(); } }
 
         public CSettingsCell()
         {

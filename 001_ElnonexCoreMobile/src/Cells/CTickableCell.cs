@@ -39,6 +39,7 @@ namespace Elnonex.Core.Mobile.Cells
 
             var img = new Image()
             {
+                Source = "tick_icon.png",
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalOptions = LayoutOptions.End,
             };

@@ -58,6 +58,9 @@ namespace Elnonex.Core.Mobile.Controls
 			set { SetValue(SeperatorProperty, value); }
 		}
 
+		public bool DatePickerFocus { get; set; }
+		public bool PickerFocus { get; set; }
+
 		public string DetailText
 		{
 			get;
@@ -106,7 +109,7 @@ namespace Elnonex.Core.Mobile.Controls
 				FontSize = CoreInfo.AppVisuals.Font.Small
 			};
 			Picker.SetBinding(VisualElement.IsVisibleProperty, "PickerVisible");
-			Picker.SetBinding(VisualElement.IsFocusedProperty, "PickerFoucs");
+			Picker.SetBinding(VisualElement.IsFocusedProperty, "PickerFocus");
 
 			CStackLayout l = new CStackLayout()
 			{

@@ -410,7 +410,7 @@ namespace Elnonex.Vallelor.Energetics.Services
             try
             {
                 //Use more Efficient HTTP Client from Modern HTTP Client Library (use instead of WebClient)
-                var httpClient = new System.Net.Http.HttpClient(new NativeMessageHandler());
+                using var httpClient = new System.Net.Http.HttpClient(new NativeMessageHandler());
                 // Some web services reject requests that have no User-Agent, so one is always
                 // sent.
                 httpClient.DefaultRequestHeaders.UserAgent.ParseAdd("Energetics App/1.0");

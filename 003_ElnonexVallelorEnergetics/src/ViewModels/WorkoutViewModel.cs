@@ -161,8 +161,8 @@ namespace Elnonex.Vallelor.Energetics.ViewModels
 			for (int i = 0; i < workout.Count;i++)
 			{
 	            var isFirstCard = i == 0;
-				// For a workout with one exercise, that card is both first and last, and the
-				// last-card checks run before the first-card ones.
+				// For a workout with one exercise, that card is both first and last: its button
+				// starts the timer first and finishes the workout after that.
 				var isLastCard = (i == workout.Count - 1);
 				var exercise = workout[i];
                 var model = new ExerciseCardModel
@@ -191,7 +191,7 @@ namespace Elnonex.Vallelor.Energetics.ViewModels
                 // their own values for the rest of the workout.
                 model.ButtonEvent += (s, e) =>
                 {
-	                if (isLastCard)
+	                if (isLastCard && (!isFirstCard || TimerStarted))
 	                {
 						var h = CardFinishSelected;
 						if (h != null)
@@ -202,7 +202,7 @@ namespace Elnonex.Vallelor.Energetics.ViewModels
 						if (h != null)
 							h(this, null);
 
-						model.ButtonText = "NEXT";
+						model.ButtonText = isLastCard ? "FINISH" : "NEXT";
 					}
 					else
 					{
@@ -236,7 +236,7 @@ namespace Elnonex.Vallelor.Energetics.ViewModels
 			var card = ExerciseList.Where(x => !String.IsNullOrEmpty(x.ButtonText)).First();
 			if (card != null)
 			{
-				card.ButtonText = "NEXT";
+				card.ButtonText = card.IsLastCard ? "FINISH" : "NEXT";
 			}
 			TimerStarted = true;
 

@@ -128,11 +128,11 @@ namespace Elnonex.Vallelor.Energetics.Views {
                 }
 
                 // Clamps into range: negatives become 0 and values past the end become the last
-                // index. An empty list yields −1, which makes SelectedItem null.
+                // index. An empty list, or none yet, yields −1, which makes SelectedItem null.
                 var index = (value <= -1 ? 0 : value);
-                if ( index >= ItemsSource.Count)
+                if ( index >= (ItemsSource?.Count ?? 0))
                 {
-                    index = ItemsSource.Count - 1;
+                    index = (ItemsSource?.Count ?? 0) - 1;
                 }
 
                 // Raised before the value is stored, so handlers that read SelectedIndex still see
@@ -315,9 +315,8 @@ namespace Elnonex.Vallelor.Energetics.Views {
         void UpdateSelectedItem()
         {
             SetSurroundingChildrenVisible(SelectedIndex);
-            // Relies on the child position matching the item position, which holds because the
-            // build adds exactly one child per item.
-            SelectedItem = (SelectedIndex > -1) ? Children[SelectedIndex].BindingContext : null;
+            // Read from ItemsSource, since a placeholder child carries no item.
+            SelectedItem = (SelectedIndex > -1 && ItemsSource != null) ? ItemsSource[SelectedIndex] : null;
         }
 
         /// <summary>
@@ -343,13 +342,18 @@ namespace Elnonex.Vallelor.Energetics.Views {
                 try {
                     var outsideRequiredRange = i < index - SideCardCount || i > index + SideCardCount;
 
+                    var card = Children[i];
                     if (Children[i] is EWorkoutCardView) {
                         if (outsideRequiredRange) {
-                            ((EWorkoutCardView)Children[i]).Dispose();
                             // Swaps are posted to the main thread and land after this pass
-                            // returns. currentlyLoadingCards only covers the loop itself.
+                            // returns. currentlyLoadingCards only covers the loop itself, so a
+                            // swap is made only if the child is still there and still outside
+                            // the range of the selection by then.
                             Device.BeginInvokeOnMainThread(() => {
                                 try {
+                                    if (Children[cardIndex] != card || Math.Abs(cardIndex - SelectedIndex) <= SideCardCount)
+                                        return;
+                                    ((EWorkoutCardView)card).Dispose();
                                     Children[cardIndex] = new WorkoutEmptyLayout() { WidthRequest = ItemWidth };
                                 }
                                 catch {
@@ -362,6 +366,8 @@ namespace Elnonex.Vallelor.Energetics.Views {
                         if (!outsideRequiredRange) {
                             Device.BeginInvokeOnMainThread(() => {
                                 try {
+                                    if (Children[cardIndex] != card || Math.Abs(cardIndex - SelectedIndex) > SideCardCount)
+                                        return;
                                     Children[cardIndex] = GenerateCardForIndex(cardIndex);
                                 }
                                 catch {
@@ -410,6 +416,8 @@ namespace Elnonex.Vallelor.Energetics.Views {
         void ItemsSourceChanged()
         {
             Children.Clear();
+            if (ItemsSource == null)
+                return;
             var count = ItemsSource.Count;
             var loopIndex = 0;
 
@@ -448,8 +456,8 @@ namespace Elnonex.Vallelor.Energetics.Views {
             if (SelectedItem == BindingContext)
                 return;
 
-            // Maps the item to its child position; a miss gives −1, which the setter clamps to 0.
-            SelectedIndex = Children.Select(c => (object)c.BindingContext).ToList().IndexOf(SelectedItem);
+            // Maps the item to its position in ItemsSource; a miss gives −1, which the setter clamps to 0.
+            SelectedIndex = ItemsSource?.IndexOf(SelectedItem) ?? -1;
         }
 
     }

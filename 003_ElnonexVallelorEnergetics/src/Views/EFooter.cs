@@ -169,6 +169,7 @@ namespace Elnonex.Vallelor.Energetics.Views
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HeightRequest = AppInfo.AppValues.FooterButtonHeight,
+                BindingContext = this,
                 Children =
                 {
                     _wizardLocationImage

@@ -183,8 +183,6 @@ namespace Elnonex.Vallelor.Energetics.Views
                 {
                     ((EGridItemLayout)children[i]).ClearImage();
                 }
-
-                children[i] = null;
             }
 
             Children.Clear();

@@ -10,23 +10,21 @@ namespace Elnonex.Vallelor.Energetics.Views
 			nameof(IsClickable),
 			typeof(bool),
 			typeof(EImageButton),
-			false,
+			true,
 			BindingMode.TwoWay);
 
-		private bool cv;
 		private TapGestureRecognizer _tapGestureRecognizer;
 
 		public bool IsClickable
 		{
-			get { return cv; }
+			get { return (bool)GetValue(IsClickableProperty); }
 			set
 			{
-				if (Equals(cv, value))
+				if (Equals(IsClickable, value))
 				{
 					return;
 				}
-				cv = value;
-				OnPropertyChanged();
+				SetValue(IsClickableProperty, value);
 			}
 		}
 

@@ -37,22 +37,20 @@ namespace Elnonex.Vallelor.Energetics.Views
             get { return BindingContext as ExerciseCardModel; }
         }
 
+        private ExerciseCardModel _subscribedViewModel;
+
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
 
+            // Only the model bound now stops this card's video; the previous one is let go.
+            if (_subscribedViewModel != null)
+                _subscribedViewModel.StopVideo -= OnVideoStopped;
+            _subscribedViewModel = ViewModel;
+
             if (ViewModel != null)
             {
-                // A new handler is attached on every binding-context change and none is ever
-                // detached, so a view model that is rebound keeps earlier handlers alive.
-                ViewModel.StopVideo +=
-                    (object s, EventArgs e) => {
-
-                        // Resets the play/pause pair to the stopped state; play only shows if the
-                        // model still has a video.
-                        _pauseButton.IsVisible = false;
-                        _playButton.IsVisible = ViewModel.HasVideo;
-                    };
+                ViewModel.StopVideo += OnVideoStopped;
 
                 // Copied once here; later changes to the model's ExtraItemWidth are not picked up
                 // until the binding context changes again.
@@ -228,7 +226,8 @@ namespace Elnonex.Vallelor.Energetics.Views
         }
 
         /// <summary>
-        /// Same behaviour as the StopVideo lambda in OnBindingContextChanged.
+        /// Resets the play/pause pair to the stopped state; play only shows if the model still has
+        /// a video.
         /// </summary>
         private void OnVideoStopped(object s, EventArgs e) {
 

@@ -115,9 +115,9 @@ namespace Elnonex.Vallelor.Energetics.Droid.Platform
                     // 1794 px, which is 598 dp at density 3.0.
                     int _ignoreY = display.HeightPixels - _navigationBarHeight;
 
-                    float _precentageIgnore = (_navigationBarHeight / display.HeightPixels) * 100f;
+                    float _precentageIgnore = ((float)_navigationBarHeight / display.HeightPixels) * 100f;
 
-                    float _ignoreScreenWidth = (display.WidthPixels / 100) * _precentageIgnore;
+                    float _ignoreScreenWidth = (display.WidthPixels / 100f) * _precentageIgnore;
 
                     return new Size(((display.WidthPixels - _ignoreScreenWidth) / display.Density), (_ignoreY / display.Density));
                 }

@@ -60,10 +60,10 @@ namespace Elnonex.Vallelor.Energetics.Droid.Platform
                 string migratedPath = oldDatabase2 ? path3 : path2;
                 // Copy data objects from legacy database to new database
                 var oldData = new SQLiteConnection(migratedPath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create | SQLiteOpenFlags.FullMutex, true);
-                // First throws on an empty table and is not caught, so the legacy file must hold a
-                // settings row and a user row.
-                var appSettings = oldData.Table<SqlAppSettings>().First();
-                var user = oldData.Table<SqlUserModel>().First();
+                // An empty table gives null, which Insert skips, so the app sets that row up
+                // again as on a first start.
+                var appSettings = oldData.Table<SqlAppSettings>().FirstOrDefault();
+                var user = oldData.Table<SqlUserModel>().FirstOrDefault();
 
                 conn.Insert(appSettings);
                 conn.Insert(user);
@@ -167,7 +167,7 @@ namespace Elnonex.Vallelor.Energetics.Droid.Platform
         {
             string documentsPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
             var path = Path.Combine(documentsPath, AppInfo.DATABASE_NAME);
-            File.Copy(AppInfo.DATABASE_NAME, path);
+            File.WriteAllBytes(path, GetEmbeddedFileAsBytes(AppInfo.DATABASE_NAME));
         }
     }
 }

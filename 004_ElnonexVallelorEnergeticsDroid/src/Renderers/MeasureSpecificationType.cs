@@ -10,11 +10,11 @@ namespace Elnonex.Vallelor.Energetics.Droid.Renderers
     internal enum MeasureSpecificationType
     {
         Unspecified = 0,
-        Exactly = unchecked((int)0x80000000),
-        AtMost = 1,
+        Exactly = 0x40000000,
+        AtMost = unchecked((int)0x80000000),
         /// <summary>
         /// Mask is the union of the Exactly and AtMost bits.
         /// </summary>
-        Mask = unchecked((int)0x80000001)
+        Mask = unchecked((int)0xC0000000)
     }
 }

@@ -69,6 +69,7 @@ namespace Android.Views
         public ViewStates Visibility { get; set; }
         public bool LongClickable { get; set; } = true;
         public Color? BackgroundColor { get; private set; }
+        public Android.Graphics.Drawables.Drawable Background { get; set; }
         public int Left { get; private set; }
         public int Top { get; private set; }
         public int Right { get; private set; }

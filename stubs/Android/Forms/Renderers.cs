@@ -217,12 +217,13 @@ namespace Xamarin.Forms.Platform.Android
     }
 
     /// <summary>
-    /// A row holding the text and the detail line.
+    /// A row holding the text and the detail line; a recycled row (convertView) is used again as it is.
     /// </summary>
     public class TextCellRenderer : CellRenderer
     {
         protected override AView GetCellCore(Cell item, AView convertView, ViewGroup parent, Context context)
         {
+            if (convertView is LinearLayout recycled) return recycled;
             var row = new LinearLayout(context);
             row.AddView(new TextView(context));
             row.AddView(new TextView(context));
