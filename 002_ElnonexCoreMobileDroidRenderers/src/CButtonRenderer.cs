@@ -27,13 +27,9 @@ namespace Elnonex.Core.Mobile.Droid.Renderers
 				gd.SetColor(button.BackgroundColor.ToAndroid());
 				Control.Background = gd;
 
-				if (button != null)
-				{
-					// The font file is loaded from app assets and picked by the theme from the
-					// button's FontAttributes.
-					if (Control != null)
-						((TextView)Control).Typeface = Android.Graphics.Typeface.CreateFromAsset(global::Xamarin.Forms.Forms.Context.Assets, CoreInfo.Theme.GetAppFont(button.FontAttributes));
-				}
+				// The font file is loaded from app assets and picked by the theme from the
+				// button's FontAttributes.
+				((TextView)Control).Typeface = Android.Graphics.Typeface.CreateFromAsset(global::Xamarin.Forms.Forms.Context.Assets, CoreInfo.Theme.GetAppFont(button.FontAttributes));
 			}
 		}
 	}

@@ -130,9 +130,10 @@ namespace Elnonex.Vallelor.Energetics.Views {
                 // Clamps into range: negatives become 0 and values past the end become the last
                 // index. An empty list, or none yet, yields −1, which makes SelectedItem null.
                 var index = (value <= -1 ? 0 : value);
-                if ( index >= (ItemsSource?.Count ?? 0))
+                var count = ItemsSource?.Count ?? 0;
+                if ( index >= count)
                 {
-                    index = (ItemsSource?.Count ?? 0) - 1;
+                    index = count - 1;
                 }
 
                 // Raised before the value is stored, so handlers that read SelectedIndex still see
@@ -340,7 +341,7 @@ namespace Elnonex.Vallelor.Energetics.Views {
                 // shared loop variable.
                 var cardIndex = i;
                 try {
-                    var outsideRequiredRange = i < index - SideCardCount || i > index + SideCardCount;
+                    var outsideRequiredRange = OutsideRequiredRange(i, index);
 
                     var card = Children[i];
                     if (Children[i] is EWorkoutCardView) {
@@ -351,7 +352,7 @@ namespace Elnonex.Vallelor.Energetics.Views {
                             // the range of the selection by then.
                             Device.BeginInvokeOnMainThread(() => {
                                 try {
-                                    if (Children[cardIndex] != card || Math.Abs(cardIndex - SelectedIndex) <= SideCardCount)
+                                    if (Children[cardIndex] != card || !OutsideRequiredRange(cardIndex, SelectedIndex))
                                         return;
                                     ((EWorkoutCardView)card).Dispose();
                                     Children[cardIndex] = new WorkoutEmptyLayout() { WidthRequest = ItemWidth };
@@ -366,7 +367,7 @@ namespace Elnonex.Vallelor.Energetics.Views {
                         if (!outsideRequiredRange) {
                             Device.BeginInvokeOnMainThread(() => {
                                 try {
-                                    if (Children[cardIndex] != card || Math.Abs(cardIndex - SelectedIndex) > SideCardCount)
+                                    if (Children[cardIndex] != card || OutsideRequiredRange(cardIndex, SelectedIndex))
                                         return;
                                     Children[cardIndex] = GenerateCardForIndex(cardIndex);
                                 }
@@ -393,6 +394,10 @@ namespace Elnonex.Vallelor.Energetics.Views {
             if (IndexQueue.Any()) {
                 SetSurroundingChildrenVisible(IndexQueue.First());
             }
+        }
+
+        bool OutsideRequiredRange(int i, int index) {
+            return i < index - SideCardCount || i > index + SideCardCount;
         }
 
         void ItemsSourceChanging()
