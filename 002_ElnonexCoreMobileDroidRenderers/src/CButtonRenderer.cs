@@ -29,7 +29,7 @@ namespace Elnonex.Core.Mobile.Droid.Renderers
 
 				// The font file is loaded from app assets and picked by the theme from the
 				// button's FontAttributes.
-				((TextView)Control).Typeface = Android.Graphics.Typeface.CreateFromAsset(global::Xamarin.Forms.Forms.Context.Assets, CoreInfo.Theme.GetAppFont(button.FontAttributes));
+				Control.Typeface = Android.Graphics.Typeface.CreateFromAsset(global::Xamarin.Forms.Forms.Context.Assets, CoreInfo.Theme.GetAppFont(button.FontAttributes));
 			}
 		}
 	}

@@ -19,15 +19,15 @@ namespace Elnonex.Core.Mobile.Droid.Renderers
 			// Background and black text are set before the element check, so they apply even when
 			// NewElement is null.
 			base.Control.SetBackgroundColor(Android.Graphics.Color.Transparent);
-			((TextView)Control).SetTextColor((CoreInfo.AppVisuals.Colour.Black.ToAndroid()));
+			Control.SetTextColor(CoreInfo.AppVisuals.Colour.Black.ToAndroid());
 
 			// This is a direct cast, so an element that is not a CEditor throws here.
-			var renderer = (CEditor)e.NewElement;
+			var editor = (CEditor)e.NewElement;
 
-			if (renderer != null)
+			if (editor != null)
 			{
 				if (Control != null)
-					((TextView)Control).Typeface = Android.Graphics.Typeface.CreateFromAsset(global::Xamarin.Forms.Forms.Context.Assets, CoreInfo.Theme.GetAppFont(renderer.FontAttributes));
+					Control.Typeface = Android.Graphics.Typeface.CreateFromAsset(global::Xamarin.Forms.Forms.Context.Assets, CoreInfo.Theme.GetAppFont(editor.FontAttributes));
 			}
 		}
 	}

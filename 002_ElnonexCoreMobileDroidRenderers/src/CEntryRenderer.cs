@@ -16,13 +16,13 @@ namespace Elnonex.Core.Mobile.Droid.Renderers
 			base.OnElementChanged(e);
 
 			// Any Entry is accepted, since only FontAttributes is read.
-			var renderer = (Entry)e.NewElement;
+			var entry = e.NewElement;
 
-			if (renderer != null)
+			if (entry != null)
 			{
 				// The font file is loaded from app assets and picked by FontAttributes.
 				if (Control != null)
-					((TextView)Control).Typeface = Android.Graphics.Typeface.CreateFromAsset(global::Xamarin.Forms.Forms.Context.Assets, CoreInfo.Theme.GetAppFont(renderer.FontAttributes));
+					Control.Typeface = Android.Graphics.Typeface.CreateFromAsset(global::Xamarin.Forms.Forms.Context.Assets, CoreInfo.Theme.GetAppFont(entry.FontAttributes));
 			}
 		}
 	}

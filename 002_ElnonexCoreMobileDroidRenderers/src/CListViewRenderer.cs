@@ -16,10 +16,8 @@ namespace Elnonex.Core.Mobile.Droid.Renderers
 
 			if (Control == null) return;
 
-			var listView = Control as Android.Widget.ListView;
-
 			// A divider height of 0 removes the lines between rows.
-			listView.DividerHeight = 0;
+			Control.DividerHeight = 0;
 		}
 	}
 }

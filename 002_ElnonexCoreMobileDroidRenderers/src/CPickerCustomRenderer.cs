@@ -26,29 +26,29 @@ namespace Elnonex.Core.Mobile.Droid.Renderers
 				if (CoreInfo.DefaultCoreProperties.DefaultFont != null)
 				{
 					if (Control != null)
-						((TextView)Control).Typeface = Android.Graphics.Typeface.CreateFromAsset(global::Xamarin.Forms.Forms.Context.Assets, CoreInfo.DefaultCoreProperties.DefaultFont);
+						Control.Typeface = Android.Graphics.Typeface.CreateFromAsset(global::Xamarin.Forms.Forms.Context.Assets, CoreInfo.DefaultCoreProperties.DefaultFont);
 				}
 
 				// Any alignment other than Start, Center or End falls back to Center.
 				switch (picker.Alignment)
 				{
-					case Xamarin.Forms.TextAlignment.Start: { ((TextView)Control).Gravity = GravityFlags.Start; }; break;
-					case Xamarin.Forms.TextAlignment.Center: { ((TextView)Control).Gravity = GravityFlags.Center; }; break;
-					case Xamarin.Forms.TextAlignment.End: { ((TextView)Control).Gravity = GravityFlags.End; }; break;
-					default: { ((TextView)Control).Gravity = Android.Views.GravityFlags.Center; }; break;
+					case Xamarin.Forms.TextAlignment.Start: { Control.Gravity = GravityFlags.Start; }; break;
+					case Xamarin.Forms.TextAlignment.Center: { Control.Gravity = GravityFlags.Center; }; break;
+					case Xamarin.Forms.TextAlignment.End: { Control.Gravity = GravityFlags.End; }; break;
+					default: { Control.Gravity = Android.Views.GravityFlags.Center; }; break;
 				}
 
-				((TextView)Control).SetTextColor(picker.TextColor.ToAndroid());
+				Control.SetTextColor(picker.TextColor.ToAndroid());
 
 				// A FontSize of 0 keeps the control's current size. Other values are applied in
 				// dip.
 				if (picker.FontSize != 0)
-					((TextView)Control).SetTextSize(Android.Util.ComplexUnitType.Dip, (float)picker.FontSize);
+					Control.SetTextSize(Android.Util.ComplexUnitType.Dip, (float)picker.FontSize);
 			}
 			else
 			{
-				((TextView)Control).Gravity = Android.Views.GravityFlags.Center;
-				((TextView)Control).SetTextColor(CoreInfo.AppVisuals.Colour.Black.ToAndroid());
+				Control.Gravity = Android.Views.GravityFlags.Center;
+				Control.SetTextColor(CoreInfo.AppVisuals.Colour.Black.ToAndroid());
 			}
 
 			// This runs on both branches and replaces the native background with a transparent

@@ -28,7 +28,7 @@ namespace Elnonex.Core.Mobile.Droid.Renderers
 			ViewGroup linearLayout = base.GetCellCore(item, convertView?.Visibility == ViewStates.Gone ? null : convertView, parent, context) as ViewGroup;
 
 			// A null or empty Text marks a header that should take no space.
-			if (string.IsNullOrEmpty(((item as TextCell)).Text))
+			if (string.IsNullOrEmpty((item as TextCell).Text))
 			{
 				// Besides hiding the row, its children, minimum height and padding are cleared so
 				// nothing is left to size it.

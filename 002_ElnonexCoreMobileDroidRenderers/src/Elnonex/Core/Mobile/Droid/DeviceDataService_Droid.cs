@@ -39,24 +39,23 @@ namespace Elnonex.Core.Mobile.Droid
 
 		public int GetCombinedBarHeight()
 		{
-			int count = 0;
-			var id1 = Android.App.Application.Context.Resources.GetIdentifier("status_bar_height", "dimen", "android");
-			var id2 = Android.App.Application.Context.Resources.GetIdentifier("navigation_bar_height", "dimen", "android");
+			int combinedHeight = 0;
+			var statusBarId = Android.App.Application.Context.Resources.GetIdentifier("status_bar_height", "dimen", "android");
+			var navigationBarId = Android.App.Application.Context.Resources.GetIdentifier("navigation_bar_height", "dimen", "android");
 
 			// Both resources must exist. If either lookup returns 0, the result is 0 rather than
 			// the one height that was found.
-			if (id1 > 0 && id2 > 0)
+			if (statusBarId > 0 && navigationBarId > 0)
 			{
-				count = Android.App.Application.Context.Resources.GetDimensionPixelSize(id1) + Android.App.Application.Context.Resources.GetDimensionPixelSize(id2);
+				combinedHeight = Android.App.Application.Context.Resources.GetDimensionPixelSize(statusBarId) + Android.App.Application.Context.Resources.GetDimensionPixelSize(navigationBarId);
 			}
 
-			return count;
+			return combinedHeight;
 		}
 
 		public int GetTabBarHeight()
 		{
-			int count = 0;
-			return count;
+			return 0;
 		}
 
 		public string GetLocalFilePath(string fileName)
