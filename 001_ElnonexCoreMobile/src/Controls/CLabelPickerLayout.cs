@@ -111,22 +111,22 @@ namespace Elnonex.Core.Mobile.Controls
 			Picker.SetBinding(VisualElement.IsVisibleProperty, "PickerVisible");
 			Picker.SetBinding(VisualElement.IsFocusedProperty, "PickerFocus");
 
-			CStackLayout l = new CStackLayout()
+			CStackLayout rowLayout = new CStackLayout()
 			{
 				Padding = new Thickness(CoreInfo.AppVisuals.Size.PaddingMedium, 0, CoreInfo.AppVisuals.Size.PaddingMedium, CoreInfo.AppVisuals.Size.PaddingSmall),
 				Orientation = StackOrientation.Horizontal		
 			};
-			l.Children.Add (_label);
-			l.Children.Add (DatePicker);
-			l.Children.Add (Picker);
+			rowLayout.Children.Add (_label);
+			rowLayout.Children.Add (DatePicker);
+			rowLayout.Children.Add (Picker);
 
 			// Two-unit line across the full screen width. It is added after the row, so it sits
 			// underneath it.
-			BoxView b = new BoxView { Color = CoreInfo.AppVisuals.Colour.SecondaryBackground, HeightRequest = 2, WidthRequest = CoreInfo.DeviceSpec.ScreenSize.Width, BindingContext = this };
-			b.SetBinding(IsVisibleProperty, "Seperator");
+			BoxView separator = new BoxView { Color = CoreInfo.AppVisuals.Colour.SecondaryBackground, HeightRequest = 2, WidthRequest = CoreInfo.DeviceSpec.ScreenSize.Width, BindingContext = this };
+			separator.SetBinding(IsVisibleProperty, "Seperator");
 
-			this.Children.Add(l);
-			this.Children.Add(b);
+			this.Children.Add(rowLayout);
+			this.Children.Add(separator);
 
 			var tap = new TapGestureRecognizer();
 			tap.Tapped += (s, e) =>

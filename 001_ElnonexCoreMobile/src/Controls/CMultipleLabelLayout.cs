@@ -40,7 +40,7 @@ namespace Elnonex.Core.Mobile.Controls
 
 			// BindingContext is this control, so the bindings read its own properties rather than
 			// the page's. The caption gets 30% and the detail 60% of screen width.
-			var _label = new CLabel(false)
+			var label = new CLabel(false)
 			{
 				VerticalTextAlignment = TextAlignment.Center,
 				VerticalOptions = LayoutOptions.Center,
@@ -48,9 +48,9 @@ namespace Elnonex.Core.Mobile.Controls
 				WidthRequest = CoreInfo.DeviceSpec.ScreenSize.Width * .30,
 				BindingContext = this
 			};
-			_label.SetBinding(Label.TextProperty, "LabelText");
+			label.SetBinding(Label.TextProperty, "LabelText");
 
-			var _detailLabel = new CLabel(false)
+			var detailLabel = new CLabel(false)
 			{
 				VerticalTextAlignment = TextAlignment.Center,
 				VerticalOptions = LayoutOptions.Center,
@@ -58,23 +58,23 @@ namespace Elnonex.Core.Mobile.Controls
 				BindingContext = this,
 				TextColor = CoreInfo.AppVisuals.Colour.Grey
 			};
-			_detailLabel.SetBinding(Label.TextProperty, "DetailText");
+			detailLabel.SetBinding(Label.TextProperty, "DetailText");
 
-			CStackLayout l = new CStackLayout()
+			CStackLayout rowLayout = new CStackLayout()
 			{
 				Padding = new Thickness(CoreInfo.AppVisuals.Size.PaddingMedium, 0, CoreInfo.AppVisuals.Size.PaddingMedium, CoreInfo.AppVisuals.Size.PaddingSmall),
 				Orientation = StackOrientation.Horizontal
 			};
 
-			l.Children.Add(_label);
-			l.Children.Add(_detailLabel);
+			rowLayout.Children.Add(label);
+			rowLayout.Children.Add(detailLabel);
 
 			// Hidden unless Seperator is true. It is added last, so it sits below the row.
-			BoxView b = new BoxView { Color = CoreInfo.AppVisuals.Colour.SecondaryBackground, HeightRequest = 2, WidthRequest = CoreInfo.DeviceSpec.ScreenSize.Width, BindingContext = this };
-			b.SetBinding(IsVisibleProperty, "Seperator");
+			BoxView separator = new BoxView { Color = CoreInfo.AppVisuals.Colour.SecondaryBackground, HeightRequest = 2, WidthRequest = CoreInfo.DeviceSpec.ScreenSize.Width, BindingContext = this };
+			separator.SetBinding(IsVisibleProperty, "Seperator");
 
-			this.Children.Add(l);
-			this.Children.Add(b);
+			this.Children.Add(rowLayout);
+			this.Children.Add(separator);
 
 			var tap = new TapGestureRecognizer();
 			tap.Tapped += (s, e) =>
