@@ -40,7 +40,7 @@ namespace Elnonex.Vallelor.Energetics.Pages
 
             _logoImage = new ECachedImage
             {
-                Source = (ImageSource)AppInfo.Image.LoadingLogo,
+                Source = AppInfo.Image.LoadingLogo,
                 WidthRequest = AppInfo.DeviceSpec.ScreenSize.Width / 2
             };
 

@@ -317,15 +317,15 @@ namespace Elnonex.Vallelor.Energetics.Pages
 
         void AddFadeView()
         {
-            var _fadeView = new StackLayout
+            var fadeView = new StackLayout
             {
                 BackgroundColor = Color.FromRgba(FadeViewColour.R, FadeViewColour.G, FadeViewColour.B, 0.8),
             };
 
-            AbsoluteLayout.SetLayoutFlags(_fadeView, AbsoluteLayoutFlags.All);
-            AbsoluteLayout.SetLayoutBounds(_fadeView, new Rectangle(0, 0, 1, 1));
+            AbsoluteLayout.SetLayoutFlags(fadeView, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutBounds(fadeView, new Rectangle(0, 0, 1, 1));
 
-            _mainLayout.Children.Insert(1, _fadeView);
+            _mainLayout.Children.Insert(1, fadeView);
         }
 
 

@@ -401,8 +401,7 @@ namespace Elnonex.Vallelor.Energetics.Services
         {
             // Builds a local file name from the last URL segment with dashes turned into
             // underscores. For example, ".../push-up.jpg" becomes "workout_push_up.jpg".
-            var urlString = string.Format("workout_{0}", imageUrl.Split('/').Last().Replace('-', '_'));
-            return urlString;
+            return string.Format("workout_{0}", imageUrl.Split('/').Last().Replace('-', '_'));
         }
 
         public async Task<string> GetRemoteJson(string path)
@@ -414,8 +413,7 @@ namespace Elnonex.Vallelor.Energetics.Services
                 // Some web services reject requests that have no User-Agent, so one is always
                 // sent.
                 httpClient.DefaultRequestHeaders.UserAgent.ParseAdd("Energetics App/1.0");
-                var json = await httpClient.GetStringAsync(path);
-                return json;
+                return await httpClient.GetStringAsync(path);
             }
             catch (Exception)
             {

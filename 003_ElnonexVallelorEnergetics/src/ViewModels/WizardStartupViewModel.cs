@@ -104,7 +104,7 @@ namespace Elnonex.Vallelor.Energetics.ViewModels
 
         internal override void LogInsight(LogActionType type = LogActionType.Open, string message = null)
         {
-            Log(string.Format("{0}", PageType), type, message);
+            Log(PageType, type, message);
         }
 
         private void SetupPage()

@@ -173,7 +173,7 @@ namespace Elnonex.Vallelor.Energetics.ViewModels
 					Description = exercise.Description,
                     IsFirstCard = isFirstCard,
 					IsLastCard = isLastCard,
-                    ButtonText = (isFirstCard ? ("START") : (isLastCard ? ("FINISH") : ("NEXT"))),
+                    ButtonText = isFirstCard ? "START" : isLastCard ? "FINISH" : "NEXT",
 					MediaUrl = (exercise.HasVideo ? exercise.VideoUrl : string.Format("{0}", exercise.ImagePath)),
 					HasVideo = exercise.HasVideo,
 					ButtonOpacity = (internetConnection? 1.0: 0.5),

@@ -299,9 +299,9 @@ namespace Elnonex.Vallelor.Energetics.Views {
                 // Edge margins are applied only to EStackLayout children; other view types get
                 // none.
                 if (first is EStackLayout)
-                    ((EStackLayout)first).Margin = CarouselFirstItemMargin;
+                    first.Margin = CarouselFirstItemMargin;
                 if (last is EStackLayout)
-                    ((EStackLayout)last).Margin = CarouselLastItemMargin;
+                    last.Margin = CarouselLastItemMargin;
 
                 SetSurroundingChildrenVisible(SelectedIndex);
 

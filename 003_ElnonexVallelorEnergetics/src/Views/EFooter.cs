@@ -71,7 +71,7 @@ namespace Elnonex.Vallelor.Energetics.Views
             {
                 // Image sources are compared by reference, so assigning a new source object raises
                 // a change even if it points at the same image.
-                if ((object)WizardSectionImageUrl == (object)value)
+                if (WizardSectionImageUrl == value)
                     return;
                 SetValue(WizardSectionImageUrlProperty, value);
                 OnPropertyChanged();

@@ -134,7 +134,7 @@ namespace Elnonex.Vallelor.Energetics.Views
 
             // On iOS 20 is added to the top inset so the bar clears the status bar; Android uses
             // uniform padding.
-            Padding = Device.OS == TargetPlatform.Android ? (Thickness)AppInfo.AppValues.PaddingNormal : new Thickness(sidePadding, sidePadding + 20, sidePadding, sidePadding);
+            Padding = Device.OS == TargetPlatform.Android ? AppInfo.AppValues.PaddingNormal : new Thickness(sidePadding, sidePadding + 20, sidePadding, sidePadding);
             Orientation = StackOrientation.Horizontal;
 
 

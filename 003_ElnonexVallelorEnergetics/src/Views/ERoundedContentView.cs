@@ -55,18 +55,18 @@ namespace Elnonex.Vallelor.Energetics.Views {
 			}
 		}
 
-		double dm;
+		double _mediaHeight;
 
 		/// <summary>
 		/// Plain field, not a bindable property, so it cannot be a binding target.
 		/// </summary>
 		public double MediaHeight {
-			get { return dm; }
+			get { return _mediaHeight; }
 			set {
-				if (object.Equals (dm, value)) {
+				if (object.Equals (_mediaHeight, value)) {
 					return;
 				}
-				dm = value;
+				_mediaHeight = value;
 				OnPropertyChanged (nameof (MediaHeight));
 			}
 		}

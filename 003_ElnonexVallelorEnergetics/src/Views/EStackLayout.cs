@@ -16,7 +16,7 @@ namespace Elnonex.Vallelor.Energetics.Views
         public EPaddedStackLayout()
         {
             Spacing = 10;
-            Padding = (Thickness)AppInfo.AppValues.PaddingThick;
+            Padding = AppInfo.AppValues.PaddingThick;
             
         }
     }
