@@ -58,8 +58,7 @@ namespace Elnonex.Vallelor.Energetics.Droid.Platform
             Context context = Android.App.Application.Context;
             // VersionName is the user-facing string from the package manifest, not the build
             // number.
-            string _appVersionName = context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionName;
-            return _appVersionName;
+            return context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionName;
         }
 
         /// <summary>
@@ -70,8 +69,7 @@ namespace Elnonex.Vallelor.Energetics.Droid.Platform
         {
             Context context = Android.App.Application.Context;
             // VersionCode is an integer in the manifest, returned here as text.
-            string _appBuildName = context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionCode.ToString();
-            return _appBuildName;
+            return context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionCode.ToString();
         }
 
         /// <summary>
@@ -99,7 +97,7 @@ namespace Elnonex.Vallelor.Energetics.Droid.Platform
 
             // A navigation bar is assumed unless all three hardware keys exist, so one missing key
             // is enough.
-            bool hasNav = !hasAppSwitchKey || !hasBackKey || !hasHomeKey ? true : false;
+            bool hasNav = !hasAppSwitchKey || !hasBackKey || !hasHomeKey;
             if (hasNav)
             {
                 // GetIdentifier returns 0 when the resource is not found, which falls back to the
@@ -151,16 +149,16 @@ namespace Elnonex.Vallelor.Energetics.Droid.Platform
         /// <returns>The combined bar height.</returns>
         public int GetCombinedBarHeight()
         {
-            int _statusBarHeight = 0;
+            int _combinedBarHeight = 0;
             int _statusBarResID = Application.Context.Resources.GetIdentifier("status_bar_height", "dimen", "android");
             int _navigationBarResID = Application.Context.Resources.GetIdentifier("navigation_bar_height", "dimen", "android");
             // Both dimensions must exist. If either is missing the result is 0, not the height of
             // the one that was found.
             if (_statusBarResID > 0 && _navigationBarResID > 0)
             {
-                _statusBarHeight = Application.Context.Resources.GetDimensionPixelSize(_statusBarResID) + Application.Context.Resources.GetDimensionPixelSize(_navigationBarResID);
+                _combinedBarHeight = Application.Context.Resources.GetDimensionPixelSize(_statusBarResID) + Application.Context.Resources.GetDimensionPixelSize(_navigationBarResID);
             }
-            return _statusBarHeight;
+            return _combinedBarHeight;
         }
 
         /// <summary>

@@ -26,9 +26,9 @@ namespace Elnonex.Vallelor.Energetics.Droid.Platform
             var sqliteFilename = AppInfo.DATABASE_NAME;
             string documentsPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
             var path = Path.Combine(documentsPath, sqliteFilename);
-            var path2 = Path.Combine(documentsPath, AppInfo.OLD_DATABASE_NAME);
-            var path3 = Path.Combine(documentsPath, AppInfo.OLD_DATABASE_NAME_2);
-            var path4 = Path.Combine(documentsPath, AppInfo.OLD_DATABASE_BACKUP);
+            var oldDatabasePath = Path.Combine(documentsPath, AppInfo.OLD_DATABASE_NAME);
+            var oldDatabase2Path = Path.Combine(documentsPath, AppInfo.OLD_DATABASE_NAME_2);
+            var backupPath = Path.Combine(documentsPath, AppInfo.OLD_DATABASE_BACKUP);
 
             // The file is only copied when absent, so existing user data is never overwritten. A
             // failed copy is ignored, and the open below still creates the file.
@@ -50,14 +50,14 @@ namespace Elnonex.Vallelor.Energetics.Droid.Platform
             var conn = new SQLite.SQLiteConnection(path, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create | SQLiteOpenFlags.FullMutex, true);
 
             // migrate data to new database if required
-            bool oldDatabase = !string.IsNullOrEmpty(path2) && File.Exists(path2);
-            bool oldDatabase2 = !string.IsNullOrEmpty(path3) && File.Exists(path3);
+            bool oldDatabase = !string.IsNullOrEmpty(oldDatabasePath) && File.Exists(oldDatabasePath);
+            bool oldDatabase2 = !string.IsNullOrEmpty(oldDatabase2Path) && File.Exists(oldDatabase2Path);
 
             if (oldDatabase || oldDatabase2)
             {
                 // If both legacy files exist, OLD_DATABASE_NAME_2 wins and the other file is left
                 // untouched.
-                string migratedPath = oldDatabase2 ? path3 : path2;
+                string migratedPath = oldDatabase2 ? oldDatabase2Path : oldDatabasePath;
                 // Copy data objects from legacy database to new database
                 var oldData = new SQLiteConnection(migratedPath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create | SQLiteOpenFlags.FullMutex, true);
                 // An empty table gives null, which Insert skips, so the app sets that row up
@@ -96,14 +96,14 @@ namespace Elnonex.Vallelor.Energetics.Droid.Platform
 
                 // File.Move throws when the destination exists, so the previous backup is removed
                 // first.
-                if (File.Exists(path4))
+                if (File.Exists(backupPath))
                 {
-                    File.Delete(path4);
+                    File.Delete(backupPath);
                 }
 
                 // Renaming the legacy file to the backup name means this migration runs only once
                 // per legacy file.
-                File.Move(migratedPath, path4);
+                File.Move(migratedPath, backupPath);
             }
 
             return conn;
@@ -144,7 +144,7 @@ namespace Elnonex.Vallelor.Energetics.Droid.Platform
             {
                 long length = images.Length;
                 buffer = new byte[length];
-                images.Read(buffer, 0, unchecked((int)length));
+                images.Read(buffer, 0, (int)length);
                 return buffer;
             }
         }
