@@ -64,7 +64,7 @@ namespace Elnonex.Vallelor.Energetics.Pages
             _messageLoaderLayout = new EStackLayout
             {
                 Padding = 40,
-                Spacing = 10,
+                Spacing = AppInfo.AppValues.PaddingNormal,
                 VerticalOptions = LayoutOptions.EndAndExpand,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 Children = {

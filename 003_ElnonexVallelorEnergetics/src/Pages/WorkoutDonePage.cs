@@ -42,14 +42,14 @@ namespace Elnonex.Vallelor.Energetics.Pages
 
             _titleLabel = new ELabelCentered() { FontSize = AppInfo.AppValues.TitleTextSize, TextColor = Color.White, FontAttributes = FontAttributes.Bold, HeightRequest = AppInfo.AppValues.TitleTextSize * 3.5, WidthRequest = AppInfo.DeviceSpec.ScreenSize.Width };
             _topLabel = new ELabelCentered() { FontSize = AppInfo.AppValues.SubTitleTextSize, TextColor = Color.White, FontAttributes = FontAttributes.Italic, HeightRequest = AppInfo.AppValues.SubTitleTextSize * 1.5, WidthRequest = AppInfo.DeviceSpec.ScreenSize.Width };
-            _feedbackLayout = new EStackLayout() { VerticalOptions = LayoutOptions.Center, Padding = AppInfo.AppValues.PaddingNormal, Spacing = 10 }
+            _feedbackLayout = new EStackLayout() { VerticalOptions = LayoutOptions.Center, Padding = AppInfo.AppValues.PaddingNormal, Spacing = AppInfo.AppValues.PaddingNormal }
             .Create(_topLabel, _titleLabel);
 
             _doneLabel = new ELabelCentered() { FontSize = AppInfo.AppValues.SubTitleTextSize, TextColor = Color.White, FontAttributes = FontAttributes.Bold, WidthRequest = AppInfo.DeviceSpec.ScreenSize.Width };
             _doneButton = new EButton() { WidthRequest = AppInfo.AppValues.ButtonWidth };
             // Stays hidden until a difficulty is picked, so only one of the two layouts shows at a
             // time.
-            _doneLayout = new EStackLayout() { Padding = AppInfo.AppValues.PaddingThick, Spacing = 10, IsVisible = false, VerticalOptions = LayoutOptions.Center }
+            _doneLayout = new EStackLayout() { Padding = AppInfo.AppValues.PaddingThick, Spacing = AppInfo.AppValues.PaddingNormal, IsVisible = false, VerticalOptions = LayoutOptions.Center }
             .Create(_doneLabel, _doneButton);
 
             // One button per difficulty choice, added after the labels so the titles sit above the

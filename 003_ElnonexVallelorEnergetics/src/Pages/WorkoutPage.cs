@@ -151,7 +151,7 @@ namespace Elnonex.Vallelor.Energetics.Pages
 			_quitLayout = new EStackLayout
 			{
 				IsVisible = false,
-				Padding = 20,
+				Padding = AppInfo.AppValues.PaddingThick,
 				VerticalOptions = LayoutOptions.CenterAndExpand,
 				HorizontalOptions = LayoutOptions.CenterAndExpand,
 				Spacing = AppInfo.AppValues.PaddingNormal,

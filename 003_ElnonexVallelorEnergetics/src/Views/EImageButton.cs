@@ -37,7 +37,7 @@ namespace Elnonex.Vallelor.Energetics.Views
 				{
 					// The fade is not awaited, so Clicked fires at once while opacity climbs from
 					// 0.6 to 1 over 250 ms.
-					Opacity = 0.6;
+					Opacity = AppInfo.AppValues.DefaultOpacityValue;
 					this.FadeTo(1, 250);
 					Clicked?.Invoke(this, null);
 				};

@@ -75,7 +75,7 @@ namespace Elnonex.Vallelor.Energetics.Views
             BackgroundColor = AppInfo.Colour.White;
             Padding = AppInfo.AppValues.PaddingThick;
 
-            Spacing = 10;
+            Spacing = AppInfo.AppValues.PaddingNormal;
 
             // Setting BindingContext to this view makes the "Title" path resolve against this view
             // instead of an inherited context.

@@ -15,7 +15,7 @@ namespace Elnonex.Vallelor.Energetics.Views
     {
         public EPaddedStackLayout()
         {
-            Spacing = 10;
+            Spacing = AppInfo.AppValues.PaddingNormal;
             Padding = AppInfo.AppValues.PaddingThick;
             
         }
